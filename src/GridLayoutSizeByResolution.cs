@@ -1,0 +1,88 @@
+using System;
+using System.Collections.Generic;
+using DG.Tweening;
+using I2.Loc;
+using UnityEngine;
+using UnityEngine.UI;
+using Sirenix.OdinInspector;
+
+
+/// <summary>
+/// Grid layout values recorded for one aspect ratio.
+/// </summary>
+[Serializable]
+public class GridLayoutSizeCondition : ResolutionAdjustCondition
+
+{
+    public Vector2 CellSize, Spacing;
+    public RectOffset Padding;
+}
+
+[RequireComponent(typeof(GridLayoutGroup))]
+public class GridLayoutSizeByResolution : BaseAdjustByResolution
+{
+    public List<GridLayoutSizeCondition> Conditions = new List<GridLayoutSizeCondition>();
+
+
+    public override ResolutionAdjustCondition this[int index]
+    {
+        get { return this.Conditions[index]; }
+    }
+
+    public override int Count
+    {
+        get { return Conditions.Count; }
+    }
+
+    GridLayoutGroup _grid
+    {
+        get { return GetComponent<GridLayoutGroup>(); }
+    }
+
+    /// <summary>
+    /// Applies the nearest entry once on wake; later changes to the aspect are not followed.
+    /// </summary>
+    private void Awake()
+    {
+       ApplyNearestCondition();
+    }
+
+
+    /// <summary>
+    /// Spacing is stored in each entry but only cell size and padding are applied here.
+    /// </summary>
+    protected override void DoApply(ResolutionAdjustCondition condition)
+    {
+        GridLayoutSizeCondition c = condition as GridLayoutSizeCondition;
+        _grid.cellSize = c.CellSize;
+        _grid.padding = c.Padding;
+    }
+
+
+    /// <summary>
+    /// Captures the grid's current cell size, padding and spacing as a new entry keyed by the
+    /// present aspect.
+    /// </summary>
+    public override void AddCurrentAdjust()
+    {
+        Conditions.Add(new GridLayoutSizeCondition()
+        {
+            Aspect = Camera.main.aspect,
+            CellSize = _grid.cellSize,
+            Padding = _grid.padding,
+            Spacing = _grid.spacing
+        });
+    }
+
+    /// <summary>
+    /// Overwrites the given entry with the grid's current values, keeping its Aspect.
+    /// </summary>
+    public override void ModifyCondition(ResolutionAdjustCondition condition)
+    {
+        GridLayoutSizeCondition c = condition as GridLayoutSizeCondition;
+        c.CellSize = _grid.cellSize;
+        c.Padding = _grid.padding;
+         c.Spacing = _grid.spacing;
+
+    }
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty test component.
+/// </summary>
+public class LineTest : MonoBehaviour
+{
+    void Start()
+    {
+                
+    }
+
+    void Update()
+    {
+        
+    }
+}

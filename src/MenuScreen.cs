@@ -1,0 +1,6 @@
+/// <summary>
+/// Adds nothing to BaseSubScreen; ScreenEnum.Menu maps to this type.
+/// </summary>
+public class MenuScreen: BaseSubScreen
+{
+}

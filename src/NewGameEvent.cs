@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Plain class rather than a component, so it is created with new.
+/// </summary>
+public class NewGameEvent
+{
+    public string Welcome;
+}

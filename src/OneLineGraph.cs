@@ -1,0 +1,7 @@
+using System;
+[Serializable]
+public class OneLineGraph
+{
+    public int Width;
+    public int Height;
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Adds nothing to BaseSubScreen; ScreenEnum.Play maps to this type.
+/// </summary>
+public class PlayScreen: BaseSubScreen
+{
+}

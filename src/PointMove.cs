@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class PointMove {
+	public Point From;
+	public Point To;
+	public PointMoveType MoveType;
+	public float Delay;
+
+	public PointMove() {
+	}
+}
