@@ -18,11 +18,11 @@ public class AnimatorPoolItem : BasePoolItem {
     {
         base.Spawn();
         
-        // With no animator the item only despawns through AfterTime or an outside call.
+        // With no animator the item only despawns through Time or an outside call.
         if(Anim != null)
             Anim.IO_AnimatorIn().Subscribe(OnAnimComplete);
         
-        if (DespawnType == PoolDespawnType.AfterTime)
+        if (DespawnType == PoolDespawnType.Time)
         {
             // Despawn is invoked by name after DespawnAfter seconds.
             Invoke(nameof(Despawn), DespawnAfter);

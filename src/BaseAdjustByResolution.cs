@@ -1,7 +1,5 @@
 using System;
 using DG.Tweening;
-using I2.Loc;
-using Sirenix.OdinInspector;
 using ObvoTra.Kernel;
 using UnityEngine;
 using UnityEngine.UI;

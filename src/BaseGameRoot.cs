@@ -49,7 +49,7 @@ public abstract class BaseGameRoot : FenraroView {
             } else if (State.Value == GameState.Pause) {
                 GameRoot_Resume();
             }
-        } else if (PopupManager.Instance.CurrentPopup != PopupType.None) {
+        } else if (PopupManager.Instance.CurrentPopup != PopupEnum.None) {
             PopupManager.Instance.ClosePopup();
         } else if (type == typeof(MenuScreen)) {
             print("Application Quit");

@@ -5,13 +5,6 @@ using UnityEngine;
 using DG.Tweening;
 using UniRx;
 
-public enum RxAnimatorState
-{
-    Idle,
-    Animating_In,
-    Animating_Out,
-}
-
 /// <summary>
 /// Base for in/out animators. Others are driven alongside this one, and Reverse swaps the in and
 /// out coroutines.

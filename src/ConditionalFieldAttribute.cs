@@ -12,7 +12,7 @@ public class ConditionalFieldAttribute : PropertyAttribute
 
     public object[] CompareValues;
 
-    public ConditionalFieldAttribute(string propertyToCheck, object[] compareValue = null)
+    public ConditionalFieldAttribute(string propertyToCheck, params object[] compareValue)
     {
         PropertyToCheck = propertyToCheck;
         CompareValues = compareValue;

@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
@@ -97,7 +98,7 @@ public class CursorPointer : MonoBehaviour
         {
             foreach (MyPointerAction step in steps)
             {
-                if (step.Enum == PointerActionEnum.Init)
+                if (step.Enum == PointerActionEnum.Appear)
                 {
                     Pointer.gameObject.SetActive(true);
                     if (step.IsLocalPosition)

@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using DG.Tweening;
-using I2.Loc;
 using UnityEngine;
 using UnityEngine.UI;
-using Sirenix.OdinInspector;
 
 
 /// <summary>

@@ -37,8 +37,8 @@ public class ImagePoolItem : BasePoolItem {
             rxAnimatorGroup.Subscribe(OnAnimComplete);
         }
         
-        // AfterTime and AnimOut can both be set up; whichever fires first hides the item.
-        if (DespawnType == PoolDespawnType.AfterTime)
+        // Time and AnimOut can both be set up; whichever fires first hides the item.
+        if (DespawnType == PoolDespawnType.Time)
         {
             Invoke(nameof(Despawn), DespawnAfter);
         }

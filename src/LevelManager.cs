@@ -1,5 +1,4 @@
 using UnityEngine;
-using PlayerPrefsGroup;
 public class LevelManager : FenraroView
 {
     public static LevelManager Instance;

@@ -16,7 +16,7 @@ public class MiscButton : MonoBehaviour
         // raycasts, leaving it visible.
         btn.onClick.AddListener(() =>
         {
-            if (OnClick == OnMiscButtonClick.Hide)
+            if (OnClick == OnMiscButtonClick.Deactive)
             {
                 gameObject.SetActive(false);
             }

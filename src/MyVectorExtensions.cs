@@ -9,7 +9,7 @@ public static class MyVectorExtensions
     /// Returns Euler angles rotating about Z by the direction opposite vec1, in degrees from -180
     /// to 180. Example: vec1 (1,0) gives from (-1,0), so Z is 180.
     /// </summary>
-    public static Vector3 Angle(Vector2 vec1)
+    public static Vector3 Angle(this Vector2 vec1)
     {
         Vector2 from = -vec1;
         float _Angle2 = Mathf.Atan2(from.y, from.x);

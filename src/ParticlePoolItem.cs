@@ -39,7 +39,7 @@ public class ParticlePoolItem : BasePoolItem {
             Anim.IO_AnimatorInThenOut().Subscribe(OnAnimComplete);
         }
 
-        if (DespawnType == PoolDespawnType.AutoByTime) {
+        if (DespawnType == PoolDespawnType.Time) {
             // Invoke takes the method by name, so renaming Despawn silently breaks the timed
             // return.
             Invoke("Despawn", DespawnAfter);

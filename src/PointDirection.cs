@@ -18,6 +18,6 @@ public enum PointDirection : byte
     HORIZONAL = LEFT | RIGHT,
     TOP_RIGHT = TOP | RIGHT,
     BOTTOM_RIGHT = BOTTOM | RIGHT,
-    TOP_LEFT = 11,
+    TOP_LEFT = 9,
     BOTTOM_LEFT = BOTTOM | LEFT
 }

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using ObvoTra;
 using ObvoTra.Kernel;
-using ObvoTra.Utils;
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;

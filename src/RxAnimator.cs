@@ -172,7 +172,7 @@ public class RxAnimator : BaseRxAnimator
         // instead.
         if (MoveOut && !MoveIn)
         {
-            if (MoveInType == AnimatorMoveType.FromTo)
+            if (MoveInType == AnimatorMoveType.SpecificPosition)
             {
                 if (_rectTransform == null)
                     transform.localPosition = _startPos;
@@ -180,7 +180,7 @@ public class RxAnimator : BaseRxAnimator
                     _rectTransform.anchoredPosition = _startPos;
             }
         }
-        else if (MoveIn && MoveInType == AnimatorMoveType.FromTo)
+        else if (MoveIn && MoveInType == AnimatorMoveType.SpecificPosition)
         {
             if (_rectTransform == null)
                 transform.localPosition = MoveInFrom;
@@ -273,8 +273,8 @@ public class RxAnimator : BaseRxAnimator
         }
 
         // Move-in goes from MoveInFrom, which ResetAnimation has just applied, to the saved start
-        // position. Only the FromTo type is tweened.
-        if (MoveIn && MoveInType == AnimatorMoveType.FromTo)
+        // position. Only the SpecificPosition type is tweened.
+        if (MoveIn && MoveInType == AnimatorMoveType.SpecificPosition)
         {
             if (_rectTransform == null)
                 transform.DOLocalMove(_startPos, MoveInTime)
@@ -366,7 +366,7 @@ public class RxAnimator : BaseRxAnimator
             yield return null; // wait 1 frame for Obs to update value
         }
 
-        if (MoveOut && MoveOutType == AnimatorMoveType.FromTo)
+        if (MoveOut && MoveOutType == AnimatorMoveType.SpecificPosition)
         {
             if (_rectTransform == null)
                 transform.DOLocalMove(MoveOutTo, MoveOutTime)
@@ -460,7 +460,7 @@ public class RxAnimator : BaseRxAnimator
         // ResetAnimation sets State to Reset, State reads Reset during this in phase.
         ResetAnimation();
 
-        if (MoveIn && MoveInType == AnimatorMoveType.FromTo)
+        if (MoveIn && MoveInType == AnimatorMoveType.SpecificPosition)
         {
             if (_rectTransform == null)
                 transform.DOLocalMove(_startPos, MoveInTime)
@@ -525,7 +525,7 @@ public class RxAnimator : BaseRxAnimator
             yield return null; // wait 1 frame for Obs to update value
         }
 
-        if (MoveOut && MoveOutType == AnimatorMoveType.FromTo)
+        if (MoveOut && MoveOutType == AnimatorMoveType.SpecificPosition)
         {
             if (_rectTransform == null)
                 transform.DOLocalMove(MoveOutTo, MoveOutTime)

@@ -1,3 +1,4 @@
+using System;
 using UniRx;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using I2.Loc;
 using UnityEngine;
 using UnityEngine.UI;
-using Sirenix.OdinInspector;
 
 [Serializable]
 public class ScaleAndAnchorByResolutionCondition

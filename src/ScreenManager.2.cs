@@ -119,7 +119,7 @@ public class ScreenManager : FenraroView
             // start a second switch midway.
             EventSystem.enabled = false;
 
-            unloadScreen.UnloadAsObservable(interstitialIn: interstitialIn, instantChange: data.InstantChange)
+            unloadScreen.UnloadAsObservable(interstitial: interstitialIn, instant: data.InstantChange)
                 .Subscribe(_ =>
                 {
                     unloadScreen.Container.SetActive(false);
@@ -129,7 +129,7 @@ public class ScreenManager : FenraroView
                     }
                     unloadScreen.IsActive.Value = false;
                     Debug.Log(newScreen);
-                    newScreen.LoadAsObservable(interstitialOut: interstitialOut)
+                    newScreen.LoadAsObservable(interstitial: interstitialOut)
                         .Subscribe(__ =>
                         {
                             Busy.Value = false;
@@ -226,7 +226,7 @@ public class ScreenManager : FenraroView
     /// </summary>
     public void ChangeScreen(ScreenEnum screen)
     {
-        if(screen == ScreenEnum.Main)
+        if(screen == ScreenEnum.Menu)
             ChangeMainMenuScreen(typeof(MenuScreen));
         if (screen == ScreenEnum.Category)
             ChangeMainMenuScreen(typeof(CategorySelectScreen));

@@ -29,7 +29,7 @@ public class SpriteRendererPoolItem : BasePoolItem {
             Anim.IO_AnimatorInThenOut().Subscribe(OnAnimComplete);
         }
 
-        if (DespawnType == PoolDespawnType.AutoByTime) {
+        if (DespawnType == PoolDespawnType.Time) {
             Invoke("Despawn", DespawnAfter);
         }
     }

@@ -209,7 +209,7 @@ public class StandardLevelRoot : LevelManager
                     // or null when that index is outside the category.
                     var indicatedView = UpdateLevel();
                     
-                    if (ScreenInitType == LevelScreenInitType.ScrollFromTop)
+                    if (ScreenInitType == LevelScreenInitType.SequentialAppear)
                     {
                         Observable.Timer(TimeSpan.FromSeconds(Wait)).Subscribe(_ =>
                         {

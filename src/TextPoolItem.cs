@@ -27,7 +27,7 @@ public class TextPoolItem : BasePoolItem {
             Observable.WhenAll(Anims.Select(x => { return x.IO_AnimatorInThenOut(); }).ToArray()).Subscribe(OnAnimComplete);
         }
 
-        if (DespawnType == PoolDespawnType.AutoByTime) {
+        if (DespawnType == PoolDespawnType.Time) {
             Invoke("Despawn", DespawnAfter);
         }
     }
