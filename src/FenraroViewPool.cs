@@ -14,7 +14,7 @@ public class FenraroViewPool<T> : IFenraroPool where T : FenraroPoolItemView
     public List<T> List = new List<T>();
     public List<T> ActiveItems = new List<T>();
 
-    public FenraroViewPool(T prefab, Transform instantiateParent, Transform storeContainer, bool viewFirst = false, string name = null)
+    public FenraroViewPool(T prefab, Transform instantiateParent, Transform storeContainer = null, bool viewFirst = false, string name = null)
     {
         _prefab = prefab;
         InstantiateParent = instantiateParent;

@@ -110,9 +110,7 @@ public class PublishEventButton : FenraroView
         
         foreach (var p in BooleanProperties)
         {
-            // Boolean, integer and float keys are looked up as properties here, but PublishEvent
-            // writes them as fields.
-            var prop = type.GetProperty(p.Key);
+            var prop = type.GetField(p.Key);
 
             if (prop == null)
             {
@@ -123,7 +121,7 @@ public class PublishEventButton : FenraroView
         
         foreach (var p in IntegerProperties)
         {
-            var prop = type.GetProperty(p.Key);
+            var prop = type.GetField(p.Key);
 
             if (prop == null)
             {
@@ -134,7 +132,7 @@ public class PublishEventButton : FenraroView
         
         foreach (var p in FloatProperties)
         {
-            var prop = type.GetProperty(p.Key);
+            var prop = type.GetField(p.Key);
 
             if (prop == null)
             {

@@ -1,0 +1,6 @@
+/// <summary>
+/// The player claimed today's gift.
+/// </summary>
+public class DailyGiftClaimEvent
+{
+}

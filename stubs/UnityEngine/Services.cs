@@ -1,0 +1,266 @@
+// Stand-in for the Unity engine (not rebuilt): Debug (to the console), Application (OpenURL writes to the log),
+// PlayerPrefs (a JSON file whose path the host sets), RemoteSettings (no server: the caller's default comes back)
+// and Resources; written from how the game's scripts call them.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+namespace UnityEngine
+{
+    public enum LogType
+    {
+        Error,
+        Assert,
+        Warning,
+        Log,
+        Exception
+    }
+
+    public enum RuntimePlatform
+    {
+        OSXEditor = 0,
+        OSXPlayer = 1,
+        WindowsPlayer = 2,
+        WindowsEditor = 7,
+        IPhonePlayer = 8,
+        Android = 11,
+        LinuxPlayer = 13,
+        LinuxEditor = 16,
+        WebGLPlayer = 17
+    }
+
+    public static class Debug
+    {
+
+        static string Text(object message)
+        {
+            return message == null ? "Null" : message.ToString();
+        }
+
+        internal static void Write(LogType type, string text, string stack = "")
+        {
+            string prefix = type == LogType.Error || type == LogType.Assert ? "ERROR: " : type == LogType.Warning ? "WARNING: " : type == LogType.Exception ? "EXCEPTION: " : "";
+            Console.Out.WriteLine(prefix + text);
+            Application.Report(text, stack, type);
+        }
+
+        public static void Log(object message) { Write(LogType.Log, Text(message)); }
+        public static void Log(object message, Object context) { Write(LogType.Log, Text(message)); }
+        public static void LogFormat(string format, params object[] args) { Write(LogType.Log, string.Format(format, args)); }
+        public static void LogWarning(object message) { Write(LogType.Warning, Text(message)); }
+        public static void LogWarning(object message, Object context) { Write(LogType.Warning, Text(message)); }
+        public static void LogError(object message) { Write(LogType.Error, Text(message)); }
+        public static void LogError(object message, Object context) { Write(LogType.Error, Text(message)); }
+
+        public static void LogException(Exception exception)
+        {
+            Write(LogType.Exception, exception == null ? "Null" : exception.ToString(), exception?.StackTrace ?? "");
+        }
+
+        public static void Break()
+        {
+        }
+
+        public static void DrawLine(Vector3 start, Vector3 end, Color color = default(Color), float duration = 0f, bool depthTest = true)
+        {
+        }
+    }
+
+    public static class Application
+    {
+        public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+        /// <summary>Every message written through Debug (as Unity raises it).</summary>
+        public static event LogCallback logMessageReceived;
+
+        public static int targetFrameRate = -1;
+
+        public static RuntimePlatform platform
+        {
+            get { return RuntimePlatform.Android; }
+        }
+
+        public static bool isEditor
+        {
+            get { return false; }
+        }
+
+        public static bool isPlaying
+        {
+            get { return true; }
+        }
+
+        public static string version
+        {
+            get { return "1.0"; }
+        }
+
+        public static string identifier
+        {
+            get { return "com.stand-in.game"; }
+        }
+
+        public static void OpenURL(string url)
+        {
+            Debug.Log("OpenURL: " + url);
+        }
+
+        public static void Quit()
+        {
+            Debug.Log("Application.Quit");
+        }
+
+        internal static void Report(string text, string stack, LogType type)
+        {
+            var h = logMessageReceived;
+            if (h != null)
+            {
+                h(text, stack, type);
+            }
+        }
+    }
+
+    /// <summary>Keys kept in a JSON object file at FilePath (loaded lazily, written on each change).</summary>
+    public static class PlayerPrefs
+    {
+        static string _filePath;
+        static Dictionary<string, object> _values;
+
+        /// <summary>Stand-in only: the JSON file; null keeps the values in memory only.</summary>
+        public static string FilePath
+        {
+            get { return _filePath; }
+            set
+            {
+                _filePath = value;
+                _values = null;
+            }
+        }
+
+        static Dictionary<string, object> Values
+        {
+            get
+            {
+                if (_values == null)
+                {
+                    _values = new Dictionary<string, object>();
+                    if (!string.IsNullOrEmpty(_filePath) && File.Exists(_filePath))
+                    {
+                        var json = File.ReadAllText(_filePath);
+                        if (!string.IsNullOrWhiteSpace(json))
+                        {
+                            foreach (var p in JObject.Parse(json).Properties())
+                            {
+                                var v = p.Value;
+                                _values[p.Name] = v.Type == JTokenType.Integer ? (object)v.Value<int>()
+                                    : v.Type == JTokenType.Float ? (object)v.Value<float>() : v.Value<string>();
+                            }
+                        }
+                    }
+                }
+                return _values;
+            }
+        }
+
+        internal static void Forget()
+        {
+            _values = null;
+        }
+
+        public static void Save()
+        {
+            if (string.IsNullOrEmpty(_filePath))
+            {
+                return;
+            }
+            var dir = Path.GetDirectoryName(Path.GetFullPath(_filePath));
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(_filePath, JsonConvert.SerializeObject(Values, Formatting.Indented));
+        }
+
+        static void Set(string key, object value)
+        {
+            Values[key] = value;
+            Save();
+        }
+
+        public static void SetInt(string key, int value) { Set(key, value); }
+        public static void SetFloat(string key, float value) { Set(key, value); }
+        public static void SetString(string key, string value) { Set(key, value ?? ""); }
+
+        public static int GetInt(string key, int defaultValue = 0)
+        {
+            object v;
+            return Values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue;
+        }
+
+        public static float GetFloat(string key, float defaultValue = 0f)
+        {
+            object v;
+            return Values.TryGetValue(key, out v) && v is float ? (float)v : defaultValue;
+        }
+
+        public static string GetString(string key, string defaultValue = "")
+        {
+            object v;
+            return Values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue;
+        }
+
+        public static bool HasKey(string key)
+        {
+            return Values.ContainsKey(key);
+        }
+
+        public static void DeleteKey(string key)
+        {
+            if (Values.Remove(key))
+            {
+                Save();
+            }
+        }
+
+        public static void DeleteAll()
+        {
+            Values.Clear();
+            Save();
+        }
+    }
+
+    /// <summary>No remote server: every Get returns the caller's default, Updated is never raised by itself.</summary>
+    public static class RemoteSettings
+    {
+        public delegate void UpdatedEventHandler();
+
+        public static event UpdatedEventHandler Updated;
+
+        public static int GetInt(string key, int defaultValue = 0) { return defaultValue; }
+        public static float GetFloat(string key, float defaultValue = 0f) { return defaultValue; }
+        public static string GetString(string key, string defaultValue = "") { return defaultValue; }
+        public static bool GetBool(string key, bool defaultValue = false) { return defaultValue; }
+
+        public static void ForceUpdate()
+        {
+            var h = Updated;
+            if (h != null)
+            {
+                Engine.Safe(() => h());
+            }
+        }
+    }
+
+    public static class Resources
+    {
+        public static T[] FindObjectsOfTypeAll<T>() where T : Object
+        {
+            return Engine.FindAll(typeof(T), true).Cast<T>().ToArray();
+        }
+
+        public static T Load<T>(string path) where T : Object
+        {
+            return null;
+        }
+    }
+}
