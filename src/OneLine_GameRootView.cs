@@ -471,6 +471,7 @@ public class OneLine_GameRootView : SampleGameRoot
     private void StartGame()
     {
         Pointer.Stop();
+        GuideHint.Value = false;
         // Only the OneLineStartLevel subtype counts as a daily-challenge level, and it changes
         // what a win and Next do.
         OnDailyQuest.Value = _startLevel is OneLineStartLevel;
@@ -804,8 +805,12 @@ public class OneLine_GameRootView : SampleGameRoot
         if (PopupManager.Instance.CurrentPopup != PopupEnum.None)
         {
             // Escape never closes the win popup, so the player must leave it through its own
-            // buttons.
-            if (PopupManager.Instance.CurrentPopup != PopupEnum.Win)
+            // buttons; on the pause popup it resumes.
+            if (PopupManager.Instance.CurrentPopup == PopupEnum.Pause)
+            {
+                GameRoot_Resume();
+            }
+            else if (PopupManager.Instance.CurrentPopup != PopupEnum.Win)
             {
                 PopupManager.Instance.ClosePopup();
             }
