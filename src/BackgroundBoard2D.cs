@@ -47,9 +47,9 @@ public class BackgroundBoard2D : MonoBehaviour
                     var tile = GetATile(x);
                 });
             }
-            // Centres the grid on the parent, using the column count for both axes. With 8 columns
-            // and size 1 the offset is -3.5, so tile centres run from -3.5 to 3.5.
-            TileParent.transform.localPosition = ((-map.GetLength(0) * 1f / 2 + 0.5f) * size);
+            // Centres the grid on the parent. With 8 columns and size 1 the x offset is -3.5, so
+            // tile centres run from -3.5 to 3.5.
+            TileParent.transform.localPosition = Vector2.Scale(new Vector2(-map.GetLength(0) * 1f / 2 + 0.5f, -map.GetLength(1) * 1f / 2 + 0.5f), size);
         }
 
 
@@ -71,7 +71,7 @@ public class BackgroundBoard2D : MonoBehaviour
                 }
             }
             // No +0.5 here, since corner tiles sit half a cell off from the cell centres.
-            BoundaryTileParent.transform.localPosition = (-map.GetLength(0) * 1f / 2) * size;
+            BoundaryTileParent.transform.localPosition = Vector2.Scale(new Vector2(-map.GetLength(0) * 1f / 2, -map.GetLength(1) * 1f / 2), size);
         }
     }
 

@@ -61,7 +61,8 @@ public class CalendarRootView : FenraroView
         OnEvent<CalendarDateCheckInEvent>().Subscribe(_ =>
         {
             CheckList.CheckIn(p_CurrentDate.Value.ToEpoch());
-            UpdateView();
+            // Re-notified so that the view and the month's trophy follow the check-in at once.
+            p_CurrentDate.SetValueAndForceNotify(p_CurrentDate.Value);
         });
 
         p_CurrentDate.Subscribe(_ => UpdateView());

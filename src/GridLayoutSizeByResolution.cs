@@ -47,13 +47,14 @@ public class GridLayoutSizeByResolution : BaseAdjustByResolution
 
 
     /// <summary>
-    /// Spacing is stored in each entry but only cell size and padding are applied here.
+    /// Applies the entry's cell size, padding and spacing.
     /// </summary>
     protected override void DoApply(ResolutionAdjustCondition condition)
     {
         GridLayoutSizeCondition c = condition as GridLayoutSizeCondition;
         _grid.cellSize = c.CellSize;
         _grid.padding = c.Padding;
+        _grid.spacing = c.Spacing;
     }
 
 

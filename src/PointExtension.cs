@@ -247,16 +247,16 @@ public static class PointExtension
     }
 
     /// <summary>
-    /// Inverse of a grid centred on the origin. The base is the centre of cell (0,0), so flooring
-    /// puts the cell's lower half in the row below. For example, with 4 cols of width 100 the base
-    /// x is -150.
+    /// Inverse of a grid centred on the origin. The base is the centre of cell (0,0), so rounding
+    /// gives the cell whose square holds the position. For example, with 4 cols of width 100 the
+    /// base x is -150.
     /// </summary>
     public static Point GetPoint(Vector2 position)
     {
         Vector2 basePosition = new Vector2();
         basePosition.x = (-Point.TotalCols / 2f) * Point.PointSize.x + Point.PointSize.x / 2f;
         basePosition.y = (-Point.TotalRows / 2f) * Point.PointSize.y + Point.PointSize.y / 2f;
-        return new Point { Col = Mathf.FloorToInt((position.x - basePosition.x) / Point.PointSize.x), Row = Mathf.FloorToInt((position.y - basePosition.y) / Point.PointSize.y) };
+        return new Point { Col = Mathf.RoundToInt((position.x - basePosition.x) / Point.PointSize.x), Row = Mathf.RoundToInt((position.y - basePosition.y) / Point.PointSize.y) };
     }
 
     /// <summary>
@@ -323,7 +323,7 @@ public static class PointExtension
     }
 
     /// <summary>
-    /// With both sizes given this is column-major, Col*nCols+Row, the opposite order to ToIndex.
+    /// With both sizes given this is column-major, Col*nRows+Row, the opposite order to ToIndex.
     /// Without them it falls back to row-major.
     /// </summary>
     public static int ToIndexIn2D(this Point point, int nCols = -1, int nRows = -1)
@@ -334,7 +334,7 @@ public static class PointExtension
         }
         else
         {
-            return point.Col * nCols + point.Row;
+            return point.Col * nRows + point.Row;
         }
     }
 

@@ -95,7 +95,7 @@ public class ReparamaterizedPath
         if (ratio >= 1)
             return Points[Points.Count - 1];
 
-        var index = Mathf.Clamp(Mathf.FloorToInt(ratio / SplitInterval), 0, Points2.Count - 1);
+        var index = Mathf.Clamp(Mathf.FloorToInt(ratio * Points2.Count), 0, Points2.Count - 1);
 
         return Points2[index];
     }

@@ -450,15 +450,14 @@ public class RxAnimator : BaseRxAnimator
         var waitScaleIn = (ScaleIn ? ScaleInTime + ScaleInDelay : 0) + AfterScaleInDelay;
         var waitFadeIn = (FadeIn ? FadeInTime + FadeInDelay : 0) + AfterFadeInDelay;
 
+        // As in DoAnimate_In, the reset (which sets State to Reset) comes before the state is set.
+        ResetAnimation();
+
         if (MoveIn || ScaleIn || FadeIn)
         {
             Busy.Value = true;
             State = RxAnimatorState.MovingIn;
         }
-
-        // Here the state is set before the reset, which is the reverse of DoAnimate_In. Because
-        // ResetAnimation sets State to Reset, State reads Reset during this in phase.
-        ResetAnimation();
 
         if (MoveIn && MoveInType == AnimatorMoveType.SpecificPosition)
         {

@@ -71,16 +71,13 @@ public static class RxAnimatorControllerExtension
 	}
 
 	/// <summary>
-	/// In and out observables for the same animators are combined into one WhenAll, so both kinds
-	/// run side by side rather than in sequence.
+	/// Each animator plays its in then its out phase; completes when every one has finished.
 	/// </summary>
 	public static IObservable<Unit> WhenAllMoveInThenOut<T>(this IEnumerable<T> list) where T : BaseRxAnimator
 	{
-		var b = list.Select(x => x.IO_AnimatorIn()).ToList();
-		var c = list.Select(x => x.IO_AnimatorOut()).ToList();
+		var b = list.Select(x => x.IO_AnimatorInThenOut()).ToList();
 		var a = new List<IObservable<Unit>>();
 		a.AddRange(b.ToList());
-		a.AddRange(c.ToList());
 		return Observable.WhenAll(a.ToArray());
 	}
 

@@ -80,7 +80,7 @@ public class RxIdleAnimator : BaseRxAnimator
     /// </summary>
     public float IdleTime = -1f;
 
-    private Vector2 _originSize;
+    private Vector3 _originSize;
 
     private CanvasGroup _canvasGroup;
 

@@ -19,6 +19,7 @@ public class RxImageFillAnimator : BaseRxAnimator
     protected override void Register()
     {
         base.Register();
+        _image = GetComponent<Image>();
     }
 
     public override bool HasOut()
@@ -34,7 +35,7 @@ public class RxImageFillAnimator : BaseRxAnimator
     public override void ResetAnimation(bool setActive = false)
     {
         base.ResetAnimation(setActive);
-        // Looked up lazily because Register does not fetch the Image, and a reset can come first.
+        // Looked up here too, because a reset can come before Register.
         if (_image == null)
         {
             _image = GetComponent<Image>();

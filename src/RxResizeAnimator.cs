@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// Grows the RectTransform from ResizeInSize to the size it had at registration; the out pass goes
-/// from ResizeOutSize back up to that same size.
+/// from that size to ResizeOutSize.
 /// </summary>
 public class RxResizeAnimator : BaseRxAnimator
 {
@@ -102,10 +102,10 @@ public class RxResizeAnimator : BaseRxAnimator
         {
             t += Time.deltaTime;
             yield return new WaitForEndOfFrame();
-            _rectTransform.sizeDelta = Vector2.Lerp(ResizeOutSize, _originSize, t / ResizeOutTime);
+            _rectTransform.sizeDelta = Vector2.Lerp(_originSize, ResizeOutSize, t / ResizeOutTime);
         }
 
-        _rectTransform.sizeDelta = Vector2.Lerp(ResizeOutSize, _originSize, t / ResizeOutTime);
+        _rectTransform.sizeDelta = Vector2.Lerp(_originSize, ResizeOutSize, t / ResizeOutTime);
         yield return new WaitForSeconds(ResizeOutDelayAfter);
         // Busy is cleared last, after deactivation, so watchers of Busy see the object already
         // hidden.
@@ -151,10 +151,10 @@ public class RxResizeAnimator : BaseRxAnimator
         {
             t += Time.deltaTime;
             yield return new WaitForEndOfFrame();
-            _rectTransform.sizeDelta = Vector2.Lerp(ResizeOutSize, _originSize, t / ResizeOutTime);
+            _rectTransform.sizeDelta = Vector2.Lerp(_originSize, ResizeOutSize, t / ResizeOutTime);
         }
 
-        _rectTransform.sizeDelta = Vector2.Lerp(ResizeOutSize, _originSize, t / ResizeOutTime);
+        _rectTransform.sizeDelta = Vector2.Lerp(_originSize, ResizeOutSize, t / ResizeOutTime);
         yield return new WaitForSeconds(ResizeOutDelayAfter);
         State = RxAnimatorState.Reset;
         if (DeactiveAfterOut)

@@ -91,7 +91,7 @@ public class TextUpdateOnEventComponent : OnEventComponentBase
             if (UpdateFrom == UpdateFrom.ViewProperty)
             {
                 // _propertyInfo is filled in by Check, which Active runs before this point.
-                SetText(_propertyInfo.GetValue(View));
+                Handler(View);
             }
         }
     }
@@ -287,7 +287,7 @@ public class TextUpdateOnEventComponent : OnEventComponentBase
                 return false;
             }
 
-            _propertyInfo = type.GetField(PropertyName);
+            _propertyInfo = type.GetField(PropertyName.Split('.')[0]);
             
             if (_propertyInfo == null)
             {
@@ -319,7 +319,7 @@ public class TextUpdateOnEventComponent : OnEventComponentBase
                 return false;
             }
             
-            _propertyInfo = View.GetType().GetField(PropertyName);
+            _propertyInfo = View.GetType().GetField(PropertyName.Split('.')[0]);
             if (_propertyInfo == null)
             {
                 Debug.LogError(PropertyName + "ViewModel not found in "+View,gameObject);
@@ -350,7 +350,7 @@ public class TextUpdateOnEventComponent : OnEventComponentBase
                     {
                         // GetMember(...)[0] throws on an empty result instead of returning null,
                         // so the null branch below does not catch missing names.
-                        var parent = i == 0 ? type.GetMember(PropertyName)[0] : _subPropertyInfos[i-1];
+                        var parent = i == 0 ? _propertyInfo : _subPropertyInfos[i-1];
 
                         var info = ReflectionsUtils.GetUnderlyingType(parent).GetMember(SubPropertyNames[i])[0];
                         if (info != null)

@@ -98,7 +98,7 @@ public class TextUpdateOnScreenChange : OnEventComponentBase
 
             if (UpdateFrom == UpdateFrom.ViewProperty)
             {
-                SetText(_propertyInfo.GetValue(View));
+                Handler(View);
             }
         }
     }
@@ -266,7 +266,7 @@ public class TextUpdateOnScreenChange : OnEventComponentBase
                 return false;
             }
 
-            _propertyInfo = type.GetField(PropertyName);
+            _propertyInfo = type.GetField(PropertyName.Split('.')[0]);
             if (_propertyInfo == null)
             {
                 Debug.LogError(PropertyName + " property not found in " + EventName, gameObject);
@@ -300,7 +300,7 @@ public class TextUpdateOnScreenChange : OnEventComponentBase
                 return false;
             }
 
-            _propertyInfo = View.GetType().GetField(PropertyName);
+            _propertyInfo = View.GetType().GetField(PropertyName.Split('.')[0]);
             if (_propertyInfo == null)
             {
                 Debug.LogError(PropertyName + "ViewModel not found in " + View, gameObject);
@@ -329,7 +329,7 @@ public class TextUpdateOnScreenChange : OnEventComponentBase
                     {
                         // The first step starts from the top level member; each later step starts
                         // from the member found just before it.
-                        var prevElement = i == 0 ? type.GetMember(PropertyName)[0] : _subPropertyInfos[i - 1];
+                        var prevElement = i == 0 ? _propertyInfo : _subPropertyInfos[i - 1];
                         var nextElement = prevElement.GetUnderlyingType().GetMember(SubPropertyNames[i])[0];
                         if (nextElement != null)
                         {

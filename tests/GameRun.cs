@@ -44,6 +44,15 @@ public sealed class GameRun : IDisposable
         return lines.Skip(start + 1).TakeWhile(x => !x.StartsWith("> ")).ToList();
     }
 
+    /// <summary>The lines of the k-th `show` (from 0) in the output.</summary>
+    public static List<string> Show(string output, int k)
+    {
+        return output.Replace("\r", "").Split("> show\n")[k + 1].Split('\n').TakeWhile(x => !x.StartsWith("> ")).ToList();
+    }
+
+    /// <summary>From the play screen of a start back to the menu screen.</summary>
+    public static readonly string[] ToMenu = {"wait 8", "click BtnBack", "wait 2", "click BtnBack", "wait 2", "click BtnBack", "wait 2"};
+
     /// <summary>The screen positions of the vertices in the last `show`, in their order.</summary>
     public static List<string> Vertices(string output)
     {

@@ -49,6 +49,16 @@ namespace UniRx
             }
         }
 
+        // Sets the value and pushes it even when equal.
+        public void SetValueAndForceNotify(T value)
+        {
+            this.value = value;
+            if (_subject != null)
+            {
+                _subject.OnNext(value);
+            }
+        }
+
         public IDisposable Subscribe(IObserver<T> observer)
         {
             if (_subject == null)
