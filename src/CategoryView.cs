@@ -1,4 +1,3 @@
-using DG.Tweening;
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
@@ -8,7 +7,7 @@ using UnityEngine.UI;
 /// a mark once every level is finished. A click publishes the view; StandardLevelRoot opens the pack
 /// or shows the Unlock popup with the pack's condition.
 /// </summary>
-public class CategoryView : FenraroPoolItemView
+public class CategoryView : FadeInPoolItemView
 {
     public int Index;
     public ReactiveProperty<Category> Descriptor = new ReactiveProperty<Category>();
@@ -24,8 +23,6 @@ public class CategoryView : FenraroPoolItemView
     public GameObject UnlockObject;
     public GameObject FinishedObject;
 
-    public CanvasGroup CanvasGroup;
-    public float FadeTime = 0.3f;
 
     protected override void Register()
     {
@@ -73,39 +70,5 @@ public class CategoryView : FenraroPoolItemView
         {
             FinishedObject.SetActive(IsFinished.Value);
         }
-    }
-
-    /// <summary>
-    /// Fades the view in after index * delay seconds, so a list appears one item after another.
-    /// </summary>
-    public void FadeIn(int index, float delay)
-    {
-        var canvasGroup = GetCanvasGroup();
-        canvasGroup.DOKill();
-        canvasGroup.alpha = 0;
-        canvasGroup.DOFade(1f, FadeTime).SetDelay(index * delay).SetEase(Ease.OutQuad);
-    }
-
-    public override void ResetItem()
-    {
-        base.ResetItem();
-        var canvasGroup = GetCanvasGroup();
-        canvasGroup.DOKill();
-        canvasGroup.alpha = 1;
-    }
-
-    private CanvasGroup GetCanvasGroup()
-    {
-        if (CanvasGroup == null)
-        {
-            CanvasGroup = GetComponent<CanvasGroup>();
-        }
-
-        if (CanvasGroup == null)
-        {
-            CanvasGroup = gameObject.AddComponent<CanvasGroup>();
-        }
-
-        return CanvasGroup;
     }
 }

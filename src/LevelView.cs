@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using DG.Tweening;
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
@@ -9,7 +8,7 @@ using UnityEngine.UI;
 /// last played level and on a pending award. A click on an open level publishes the view and
 /// StandardLevelRoot starts it; a click on a closed one shows the Unlock popup with LockedMessage.
 /// </summary>
-public class LevelView : FenraroPoolItemView
+public class LevelView : FadeInPoolItemView
 {
     public IntReactiveProperty Id = new IntReactiveProperty();
     public Level Descriptor;
@@ -39,8 +38,6 @@ public class LevelView : FenraroPoolItemView
 
     public string LockedMessage = "Clear the previous level to unlock this one";
 
-    public CanvasGroup CanvasGroup;
-    public float FadeTime = 0.3f;
 
     protected override void Register()
     {
@@ -132,39 +129,5 @@ public class LevelView : FenraroPoolItemView
                 Background.sprite = OpenSprite;
             }
         }
-    }
-
-    /// <summary>
-    /// Fades the view in after index * delay seconds, so the list appears one level after another.
-    /// </summary>
-    public void FadeIn(int index, float delay)
-    {
-        var canvasGroup = GetCanvasGroup();
-        canvasGroup.DOKill();
-        canvasGroup.alpha = 0;
-        canvasGroup.DOFade(1f, FadeTime).SetDelay(index * delay).SetEase(Ease.OutQuad);
-    }
-
-    public override void ResetItem()
-    {
-        base.ResetItem();
-        var canvasGroup = GetCanvasGroup();
-        canvasGroup.DOKill();
-        canvasGroup.alpha = 1;
-    }
-
-    private CanvasGroup GetCanvasGroup()
-    {
-        if (CanvasGroup == null)
-        {
-            CanvasGroup = GetComponent<CanvasGroup>();
-        }
-
-        if (CanvasGroup == null)
-        {
-            CanvasGroup = gameObject.AddComponent<CanvasGroup>();
-        }
-
-        return CanvasGroup;
     }
 }
