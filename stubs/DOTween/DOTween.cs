@@ -45,7 +45,7 @@ namespace DG.Tweening
         // Reads the start value.
         protected abstract void Startup();
 
-        // Sets the value for an eased fraction (Incremental loops add whole loops on top).
+        // Sets the value for an eased fraction.
         protected abstract void Apply(float easedFraction);
 
         public bool IsActive()
@@ -133,12 +133,7 @@ namespace DG.Tweening
             {
                 fraction = 1f - fraction;
             }
-            var eased = EaseCurves.Evaluate(EaseType, fraction);
-            if (LoopType == LoopType.Incremental)
-            {
-                eased += _completedLoops;
-            }
-            Apply(eased);
+            Apply(EaseCurves.Evaluate(EaseType, fraction));
         }
     }
 
