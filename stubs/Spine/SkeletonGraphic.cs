@@ -116,18 +116,7 @@ namespace Spine
             return entry;
         }
 
-        public TrackEntry GetCurrent(int trackIndex)
-        {
-            List<TrackEntry> track;
-            return _tracks.TryGetValue(trackIndex, out track) && track.Count > 0 ? track[0] : null;
-        }
-
         // Stand-in only: the current entry and the queued ones of a track, in order.
-        public List<TrackEntry> GetTrack(int trackIndex)
-        {
-            List<TrackEntry> track;
-            return _tracks.TryGetValue(trackIndex, out track) ? new List<TrackEntry>(track) : new List<TrackEntry>();
-        }
 
         private static TrackEntry Entry(int trackIndex, string animationName, bool loop, float delay)
         {

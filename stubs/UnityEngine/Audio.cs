@@ -23,7 +23,6 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1f;
         public bool loop;
-        public bool mute;
         bool _playing;
         bool _paused;
         double _startedAt;

@@ -38,11 +38,6 @@ namespace UnityEngine
             }
         }
 
-        public int GetInstanceID()
-        {
-            return _instanceId;
-        }
-
         static bool IsNull(Object o)
         {
             return (object)o == null || o._destroyed;
@@ -683,7 +678,6 @@ namespace UnityEngine
         internal static int CallbackDepth;
         internal static int BuilderDepth;
         internal static double Now;
-        internal static double UnscaledNow;
 
         internal static SceneData DontDestroyScene
         {
@@ -728,7 +722,6 @@ namespace UnityEngine
             CallbackDepth = 0;
             BuilderDepth = 0;
             Now = 0;
-            UnscaledNow = 0;
         }
 
         internal static SceneData SceneForNewObject()

@@ -38,11 +38,6 @@ namespace UnityEngine.Events
             }
         }
 
-        public void RemoveAllListeners()
-        {
-            _listeners.RemoveAll(l => !l.Persistent);
-        }
-
         protected void InvokeAll(object[] args)
         {
             Engine.CallbackDepth++;

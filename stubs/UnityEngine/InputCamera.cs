@@ -28,11 +28,6 @@ namespace UnityEngine
             get { return _mouse; }
         }
 
-        public static int touchCount
-        {
-            get { return 0; }
-        }
-
         /// <summary>Stand-in only.</summary>
         public static void SetMousePosition(Vector3 pixels)
         {

@@ -21,7 +21,6 @@ namespace UnityEngine
             Time.deltaTime = dt;
             Time.unscaledDeltaTime = FixedDeltaTime;
             Engine.Now += dt;
-            Engine.UnscaledNow += FixedDeltaTime;
             Input.BeginFrame();
             SceneManagement.SceneManager.RunPending();
             Engine.RunStarts();
@@ -67,11 +66,6 @@ namespace UnityEngine
         public static float time
         {
             get { return (float)Engine.Now; }
-        }
-
-        public static float realtimeSinceStartup
-        {
-            get { return (float)Engine.UnscaledNow; }
         }
 
         internal static void ResetTime()

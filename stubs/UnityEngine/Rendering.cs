@@ -185,11 +185,6 @@ namespace UnityEngine
         readonly Dictionary<string, object> _parameters = new Dictionary<string, object>();
         public float speed = 1f;
 
-        public void SetTrigger(string name)
-        {
-            _parameters[name] = true;
-        }
-
         public void SetBool(string name, bool value)
         {
             _parameters[name] = value;

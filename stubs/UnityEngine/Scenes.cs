@@ -26,16 +26,6 @@ namespace UnityEngine.SceneManagement
             get { return _data == null ? null : _data.Name; }
         }
 
-        public bool isLoaded
-        {
-            get { return _data != null && _data.Loaded; }
-        }
-
-        public bool IsValid()
-        {
-            return _data != null && !_data.IsAsset;
-        }
-
         public GameObject[] GetRootGameObjects()
         {
             var d = _data;

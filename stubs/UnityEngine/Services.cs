@@ -19,19 +19,6 @@ namespace UnityEngine
         Exception
     }
 
-    public enum RuntimePlatform
-    {
-        OSXEditor = 0,
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
-        WindowsEditor = 7,
-        IPhonePlayer = 8,
-        Android = 11,
-        LinuxPlayer = 13,
-        LinuxEditor = 16,
-        WebGLPlayer = 17
-    }
-
     public static class Debug
     {
 
@@ -49,7 +36,6 @@ namespace UnityEngine
 
         public static void Log(object message) { Write(LogType.Log, Text(message)); }
         public static void Log(object message, Object context) { Write(LogType.Log, Text(message)); }
-        public static void LogFormat(string format, params object[] args) { Write(LogType.Log, string.Format(format, args)); }
         public static void LogWarning(object message) { Write(LogType.Warning, Text(message)); }
         public static void LogWarning(object message, Object context) { Write(LogType.Warning, Text(message)); }
         public static void LogError(object message) { Write(LogType.Error, Text(message)); }
@@ -76,31 +62,9 @@ namespace UnityEngine
         /// <summary>Every message written through Debug (as Unity raises it).</summary>
         public static event LogCallback logMessageReceived;
 
-        public static int targetFrameRate = -1;
-
-        public static RuntimePlatform platform
-        {
-            get { return RuntimePlatform.Android; }
-        }
-
-        public static bool isEditor
-        {
-            get { return false; }
-        }
-
         public static bool isPlaying
         {
             get { return true; }
-        }
-
-        public static string version
-        {
-            get { return "1.0"; }
-        }
-
-        public static string identifier
-        {
-            get { return "com.stand-in.game"; }
         }
 
         public static void OpenURL(string url)
@@ -188,7 +152,6 @@ namespace UnityEngine
         }
 
         public static void SetInt(string key, int value) { Set(key, value); }
-        public static void SetFloat(string key, float value) { Set(key, value); }
         public static void SetString(string key, string value) { Set(key, value ?? ""); }
 
         public static int GetInt(string key, int defaultValue = 0)
@@ -214,41 +177,21 @@ namespace UnityEngine
             return Values.ContainsKey(key);
         }
 
-        public static void DeleteKey(string key)
-        {
-            if (Values.Remove(key))
-            {
-                Save();
-            }
-        }
-
-        public static void DeleteAll()
-        {
-            Values.Clear();
-            Save();
-        }
     }
 
-    /// <summary>No remote server: every Get returns the caller's default, Updated is never raised by itself.</summary>
+    /// <summary>No remote server: every Get returns the caller's default, Updated is never raised.</summary>
     public static class RemoteSettings
     {
         public delegate void UpdatedEventHandler();
 
-        public static event UpdatedEventHandler Updated;
+        public static event UpdatedEventHandler Updated
+        {
+            add { }
+            remove { }
+        }
 
         public static int GetInt(string key, int defaultValue = 0) { return defaultValue; }
-        public static float GetFloat(string key, float defaultValue = 0f) { return defaultValue; }
         public static string GetString(string key, string defaultValue = "") { return defaultValue; }
-        public static bool GetBool(string key, bool defaultValue = false) { return defaultValue; }
-
-        public static void ForceUpdate()
-        {
-            var h = Updated;
-            if (h != null)
-            {
-                Engine.Safe(() => h());
-            }
-        }
     }
 
     public static class Resources

@@ -77,8 +77,6 @@ namespace UnityEngine.EventSystems
         public InputButton button { get; set; }
 
         public Vector2 position { get; set; }
-        public int pointerId { get; set; } = -1;
-        public int clickCount { get; set; } = 1;
     }
 
     public interface IEventSystemHandler
@@ -98,11 +96,6 @@ namespace UnityEngine.EventSystems
     public interface IPointerUpHandler : IEventSystemHandler
     {
         void OnPointerUp(PointerEventData eventData);
-    }
-
-    public interface IPointerEnterHandler : IEventSystemHandler
-    {
-        void OnPointerEnter(PointerEventData eventData);
     }
 
     public interface IPointerExitHandler : IEventSystemHandler
