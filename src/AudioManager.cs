@@ -111,14 +111,6 @@ public class AudioManager : FenraroComponent
         MusicSource.Play();
     }
 
-    public void StopMusic()
-    {
-        if (MusicSource != null)
-        {
-            MusicSource.Stop();
-        }
-    }
-
     private static AudioClip GetClip(AudioClip[] clips, int index)
     {
         if (clips == null || index < 0 || index >= clips.Length)

@@ -161,12 +161,6 @@ public class CalendarRootView : FenraroView
         return ((date.ToEpoch() % count) + count) % count;
     }
 
-    public Level GetLevel(DateTime date)
-    {
-        var index = GetLevelIndex(date);
-        return index < 0 ? null : DailyCategory[index];
-    }
-
     /// <summary>
     /// The play button: starts the level of the selected day as a daily challenge. A day after today
     /// does not start.

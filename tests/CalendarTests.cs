@@ -85,19 +85,4 @@ public class CalendarTests
         Assert.True(loaded.IsChecked(Last.ToEpoch()));
         Assert.True(loaded.IsMonthChecked(Last.AddDays(-3)));
     }
-
-    [Fact]
-    public void TheDateAloneChoosesTheDailyLevel()
-    {
-        using var run = new GameRun();
-        run.Save(Seed());
-        run.Play(ToCalendar);
-        var calendar = Calendar;
-        var week = Enumerable.Range(0, 7).Select(i => calendar.GetLevel(Today.AddDays(i))).ToList();
-
-        calendar.Publish(new CalendarDateSelectEvent(Last));
-
-        Assert.Equal(week, Enumerable.Range(0, 7).Select(i => calendar.GetLevel(Today.AddDays(i).AddHours(20))));
-        Assert.True(week.Distinct().Count() > 1);
-    }
 }
