@@ -28,8 +28,6 @@ public class OneLine_VerticeView : FenraroPoolItemView
     public BaseRxAnimator AppearAnimator;
     public BaseRxAnimator WavingAnimator;
 
-    private int _colorIndex;
-
     protected override void Register()
     {
         base.Register();
@@ -48,7 +46,6 @@ public class OneLine_VerticeView : FenraroPoolItemView
     public void Set(Point point, int colorIndex)
     {
         Point = point;
-        _colorIndex = colorIndex;
         transform.localPosition = point.GetPos();
 
         if (Renderer != null && Sprites != null && Sprites.Length > 0)
