@@ -1,6 +1,7 @@
 // Host: does the Unity engine's part for the game and no more. It registers the three scenes, loads
 // IntroScene as the engine loads the first scene of the build, runs the frames and passes a player's
-// input, read as commands one a line (see README): wait, click, down / move / up, drag, key escape, show.
+// input, read as commands one a line (see README): wait, click, down / move / up, drag, key escape, show;
+// and solve, the editor's part for the level designer's OneLineSolver.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -152,8 +153,12 @@ namespace Host
                             output.WriteLine(shown);
                         }
                         break;
+                    case "solve":
+                        Expect(args.Length == 0, "solve");
+                        Solve();
+                        break;
                     default:
-                        output.WriteLine("error: unknown command '" + parts[0] + "' (wait, click, down, move, up, drag, key, show)");
+                        output.WriteLine("error: unknown command '" + parts[0] + "' (wait, click, down, move, up, drag, key, show, solve)");
                         break;
                 }
             }
@@ -169,6 +174,33 @@ namespace Host
                 output.WriteLine("sound: " + string.Join(", ", played.Skip(_heard)));
                 _heard = played.Count;
             }
+        }
+
+        /// <summary>
+        /// The editor's part for OneLineSolver: an object whose Categories are every category of the loaded level
+        /// database (each group's in order, then the daily pack), and its Solve(). A repaired solution stays in the
+        /// loaded levels.
+        /// </summary>
+        public static void Solve()
+        {
+            var root = LevelManager.Instance as StandardLevelRoot;
+            if (root == null || root.Database == null)
+            {
+                Console.Out.WriteLine("error: no level database loaded yet");
+                return;
+            }
+            var categories = root.Database.CategoryGroups.SelectMany(g => g.Categories).Cast<OneLineCategory>().ToList();
+            var calendar = Enumerable.Range(0, SceneManager.sceneCount).SelectMany(i => SceneManager.GetSceneAt(i).GetRootGameObjects())
+                .SelectMany(go => go.GetComponentsInChildren<CalendarRootView>(true)).FirstOrDefault();
+            if (calendar != null && calendar.DailyCategory != null)
+            {
+                categories.Add(calendar.DailyCategory);
+            }
+
+            var solver = new GameObject("OneLineSolver").AddComponent<OneLineSolver>();
+            solver.Categories = categories;
+            solver.Solve();
+            UnityEngine.Object.Destroy(solver.gameObject);
         }
 
         static void Expect(bool ok, string usage)

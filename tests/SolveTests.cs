@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Host;
 using UnityEngine;
 using Xunit;
 
@@ -19,33 +20,40 @@ public class SolveTests
     }
 
     [Fact]
-    public void SolverKeepsEveryShippedSolutionAndLogsTheUnsolvableLevels()
+    public void SolveCommandRepairsAWrongSolutionForTheHintLogsTheUnsolvableLevelAndKeepsTheRest()
     {
         using var run = new GameRun();
         run.Play("wait 8");
         var categories = ((StandardLevelRoot) LevelManager.Instance).Database.CategoryGroups
             .SelectMany(g => g.Categories).Cast<OneLineCategory>().ToList();
+        var first = categories[0].Levels[0];
+        var broken = categories[0].Levels[1];
         var stored = categories.SelectMany(c => c.Levels).Select(l => string.Join(",", l.Solve)).ToList();
-        var star = ScriptableObject.CreateInstance<OneLineCategory>();
-        star.Levels.Add(Figure(4, "01 02 03", "0,1"));
-        var solver = new GameObject("Solver").AddComponent<OneLineSolver>();
-        solver.Categories = categories.Append(star).ToList();
+        first.Solve = new List<int> {0, 1};
+        // The square with one diagonal and now the other too: four odd vertices, no stroke.
+        broken.edges.Add(new OneLineEdge {startId = 1, endId = 3});
 
         var log = new StringWriter();
         var console = Console.Out;
         Console.SetOut(log);
         try
         {
-            solver.Solve();
+            GameHost.Execute("solve");
+            GameHost.Execute("click BtnHint");
         }
         finally
         {
             Console.SetOut(console);
         }
 
-        Assert.Equal(stored, categories.SelectMany(c => c.Levels).Select(l => string.Join(",", l.Solve)));
-        Assert.Equal(new[] {$"Category {categories.Count} Level 0 is unsolvable"},
-            log.ToString().Split('\n').Where(x => x.Contains("unsolvable")).Select(x => x.Substring(x.IndexOf("Category")).TrimEnd()));
+        var lines = log.ToString().Split('\n').Select(x => x.TrimEnd()).ToList();
+        Assert.Contains("0/2:1", lines);
+        Assert.Equal(new[] {"ERROR: Category 0 Level 1 is unsolvable"}, lines.Where(x => x.Contains("unsolvable")));
+        Assert.Equal("0,1,2,0", string.Join(",", first.Solve));
+        Assert.Contains("0,1,2,0", lines.SkipWhile(x => x != "> click BtnHint"));
+        Assert.Empty(broken.Solve);
+        stored.RemoveRange(0, 2);
+        Assert.Equal(stored, categories.SelectMany(c => c.Levels).Skip(2).Select(l => string.Join(",", l.Solve)));
     }
 
     [Theory]
