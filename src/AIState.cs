@@ -4,6 +4,5 @@
 public enum AIState
 {
     Idle,
-    Play,
-    Wander
+    Play
 }

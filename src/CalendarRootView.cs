@@ -31,11 +31,6 @@ public class CalendarRootView : FenraroView
     protected override void Register()
     {
         base.Register();
-        if (CheckList == null)
-        {
-            CheckList = new CalendarCheckList();
-        }
-
         CheckList.Load();
         p_CurrentDate.Value = DateTime.Today;
 

@@ -19,7 +19,6 @@ public class CategoryGroupView : FenraroPoolItemView
     public Text TxtProgress;
     public string ProgressFormat = "{0}/{1}";
     public GameObject LockObject;
-    public GameObject UnlockObject;
 
     protected override void Register()
     {
@@ -66,11 +65,6 @@ public class CategoryGroupView : FenraroPoolItemView
         if (LockObject != null)
         {
             LockObject.SetActive(!IsUnlocked.Value);
-        }
-
-        if (UnlockObject != null)
-        {
-            UnlockObject.SetActive(IsUnlocked.Value);
         }
     }
 }

@@ -20,7 +20,6 @@ public class CategoryView : FadeInPoolItemView
     public Text TxtProgress;
     public string ProgressFormat = "{0}/{1}";
     public GameObject LockObject;
-    public GameObject UnlockObject;
     public GameObject FinishedObject;
 
 
@@ -59,11 +58,6 @@ public class CategoryView : FadeInPoolItemView
         if (LockObject != null)
         {
             LockObject.SetActive(!IsUnlocked.Value);
-        }
-
-        if (UnlockObject != null)
-        {
-            UnlockObject.SetActive(IsUnlocked.Value);
         }
 
         if (FinishedObject != null)

@@ -22,7 +22,6 @@ public class LevelView : FadeInPoolItemView
     public Button Button;
     public Text TxtNumber;
     public GameObject LockObject;
-    public GameObject UnlockObject;
     public GameObject IndicateObject;
     public GameObject AwardObject;
     public List<GameObject> StarObjects = new List<GameObject>();
@@ -86,11 +85,6 @@ public class LevelView : FadeInPoolItemView
         if (LockObject != null)
         {
             LockObject.SetActive(!IsUnlocked.Value);
-        }
-
-        if (UnlockObject != null)
-        {
-            UnlockObject.SetActive(IsUnlocked.Value);
         }
 
         if (IndicateObject != null)

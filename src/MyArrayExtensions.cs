@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 
 /// <summary>
@@ -43,11 +42,6 @@ public static class MyArrayExtensions
     /// </summary>
     public static T[,] To2DArray<T>(this T[] values, int col)
     {
-        if (col <= 0)
-        {
-            throw new ArgumentOutOfRangeException(nameof(col), "col must be positive");
-        }
-
         var rows = (values.Length + col - 1) / col;
         var result = new T[col, rows];
         for (var i = 0; i < values.Length; i++)

@@ -48,8 +48,8 @@ public class RxResizeAnimator : BaseRxAnimator
     {
         base.Register();
         _rectTransform = GetComponent<RectTransform>();
-        // The authored sizeDelta is the end size of both passes, so it must be captured before any
-        // reset overwrites it.
+        // The authored sizeDelta is the end size of the in pass and the start size of the out pass, so
+        // it must be captured before any reset overwrites it.
         _originSize = _rectTransform.sizeDelta;
     }
 

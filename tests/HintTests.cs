@@ -45,4 +45,16 @@ public class HintTests
         Assert.Contains(show, x => x.StartsWith("pointer: "));
         Assert.Contains("label: TxtHint = 3", show);
     }
+
+    [Fact]
+    public void LeavingTheGuideUnusedLetsTheNextLevelTakeDrags()
+    {
+        using var run = new GameRun();
+        run.Save(Board.At("002"));
+        var show = GameRun.LastShow(run.Play("wait 8", "click BtnBack", "wait 2", "click BtnLevel 1", "wait 2",
+            "drag 346 746 733 746", "show"));
+
+        Assert.Contains("label: TxtLevel = Level 1", show);
+        Assert.Equal(1, Board.Marked(show));
+    }
 }

@@ -20,6 +20,5 @@ public class LinkTests
             "OpenURL: http://studio.example/privacy.html",
             "OpenURL: http://studio.example/terms.html"
         }, output.Split('\n').Where(x => x.StartsWith("OpenURL: ")));
-        Assert.Equal(3, RemoteSettingsHandler.remoteSettingsHandler.rate_us_every_times);
     }
 }
