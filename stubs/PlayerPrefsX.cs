@@ -14,9 +14,4 @@ public static class PlayerPrefsX
     {
         return PlayerPrefs.GetInt(name) == 1;
     }
-
-    public static bool GetBool(string name, bool defaultValue)
-    {
-        return PlayerPrefs.HasKey(name) ? PlayerPrefs.GetInt(name) == 1 : defaultValue;
-    }
 }

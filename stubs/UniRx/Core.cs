@@ -319,27 +319,5 @@ namespace UniRx
             container.Add(disposable);
             return disposable;
         }
-
-        // Disposed when the GameObject is destroyed.
-        public static T AddTo<T>(this T disposable, GameObject gameObject) where T : IDisposable
-        {
-            if (gameObject == null)
-            {
-                disposable.Dispose();
-                return disposable;
-            }
-            var trigger = gameObject.GetComponent<Triggers.ObservableDestroyTrigger>();
-            if (trigger == null)
-            {
-                trigger = gameObject.AddComponent<Triggers.ObservableDestroyTrigger>();
-            }
-            trigger.AddDisposableOnDestroy(disposable);
-            return disposable;
-        }
-
-        public static T AddTo<T>(this T disposable, Component component) where T : IDisposable
-        {
-            return disposable.AddTo(component == null ? null : component.gameObject);
-        }
     }
 }

@@ -9,7 +9,6 @@ namespace UniRx
 {
     public interface IReadOnlyReactiveProperty<T> : IObservable<T>
     {
-        T Value { get; }
     }
 
     // Pushes its current value to each new subscriber; setting an equal value is silent.
@@ -82,22 +81,11 @@ namespace UniRx
         public IntReactiveProperty()
         {
         }
-
-        public IntReactiveProperty(int initialValue) : base(initialValue)
-        {
-        }
     }
 
     [Serializable]
     public class LongReactiveProperty : ReactiveProperty<long>
     {
-        public LongReactiveProperty()
-        {
-        }
-
-        public LongReactiveProperty(long initialValue) : base(initialValue)
-        {
-        }
     }
 
     [Serializable]
@@ -106,22 +94,11 @@ namespace UniRx
         public FloatReactiveProperty()
         {
         }
-
-        public FloatReactiveProperty(float initialValue) : base(initialValue)
-        {
-        }
     }
 
     [Serializable]
     public class DoubleReactiveProperty : ReactiveProperty<double>
     {
-        public DoubleReactiveProperty()
-        {
-        }
-
-        public DoubleReactiveProperty(double initialValue) : base(initialValue)
-        {
-        }
     }
 
     [Serializable]
@@ -142,34 +119,14 @@ namespace UniRx
         public StringReactiveProperty()
         {
         }
-
-        public StringReactiveProperty(string initialValue) : base(initialValue)
-        {
-        }
     }
 
     public struct CollectionAddEvent<T>
     {
-        public int Index { get; private set; }
-        public T Value { get; private set; }
-
-        public CollectionAddEvent(int index, T value) : this()
-        {
-            Index = index;
-            Value = value;
-        }
     }
 
     public struct CollectionRemoveEvent<T>
     {
-        public int Index { get; private set; }
-        public T Value { get; private set; }
-
-        public CollectionRemoveEvent(int index, T value) : this()
-        {
-            Index = index;
-            Value = value;
-        }
     }
 
     // A list that reports adds, removes and clears (Clear reports ObserveReset only).
@@ -188,17 +145,16 @@ namespace UniRx
             base.InsertItem(index, item);
             if (_add != null)
             {
-                _add.OnNext(new CollectionAddEvent<T>(index, item));
+                _add.OnNext(new CollectionAddEvent<T>());
             }
         }
 
         protected override void RemoveItem(int index)
         {
-            var item = this[index];
             base.RemoveItem(index);
             if (_remove != null)
             {
-                _remove.OnNext(new CollectionRemoveEvent<T>(index, item));
+                _remove.OnNext(new CollectionRemoveEvent<T>());
             }
         }
 

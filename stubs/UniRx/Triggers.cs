@@ -1,8 +1,6 @@
 // Stand-in for UniRx (not the library): a small own implementation written from the game's calls.
-// Component triggers: a GameObject's Update as an observable (completes when it is destroyed), and the
-// trigger behind AddTo(gameObject) that disposes on OnDestroy.
+// Component triggers: a GameObject's Update as an observable (completes when it is destroyed).
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace UniRx.Triggers
@@ -30,36 +28,6 @@ namespace UniRx.Triggers
         public IObservable<Unit> UpdateAsObservable()
         {
             return _update ?? (_update = new Subject<Unit>());
-        }
-    }
-
-    public class ObservableDestroyTrigger : MonoBehaviour
-    {
-        private bool _disposedAll;
-        private readonly List<IDisposable> _disposeOnDestroy = new List<IDisposable>();
-
-        private void OnDestroy()
-        {
-            if (_disposedAll)
-            {
-                return;
-            }
-            _disposedAll = true;
-            foreach (var disposable in _disposeOnDestroy)
-            {
-                disposable.Dispose();
-            }
-            _disposeOnDestroy.Clear();
-        }
-
-        public void AddDisposableOnDestroy(IDisposable disposable)
-        {
-            if (_disposedAll)
-            {
-                disposable.Dispose();
-                return;
-            }
-            _disposeOnDestroy.Add(disposable);
         }
     }
 

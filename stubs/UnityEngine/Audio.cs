@@ -21,17 +21,15 @@ namespace UnityEngine
         public static readonly List<string> PlayedLog = new List<string>();
 
         public AudioClip clip;
-        public float volume = 1f;
         public bool loop;
         bool _playing;
-        bool _paused;
         double _startedAt;
 
         public bool isPlaying
         {
             get
             {
-                if (!_playing || _paused)
+                if (!_playing)
                 {
                     return false;
                 }
@@ -42,17 +40,11 @@ namespace UnityEngine
         public void Play()
         {
             _playing = true;
-            _paused = false;
             _startedAt = Engine.Now;
             PlayedLog.Add(clip != null ? clip.name : "");
         }
 
         public void PlayOneShot(AudioClip clip)
-        {
-            PlayOneShot(clip, 1f);
-        }
-
-        public void PlayOneShot(AudioClip clip, float volumeScale)
         {
             PlayedLog.Add(clip != null ? clip.name : "");
         }
@@ -60,18 +52,10 @@ namespace UnityEngine
         public void Stop()
         {
             _playing = false;
-            _paused = false;
-        }
-
-        public void Pause()
-        {
-            _paused = true;
         }
     }
 
     public class AudioListener : Behaviour
     {
-        public static float volume = 1f;
-        public static bool pause;
     }
 }

@@ -6,7 +6,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
@@ -89,26 +88,6 @@ namespace UnityEngine
             return (T)Cloner.Instantiate(original, null, false, null, null);
         }
 
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return (T)Cloner.Instantiate(original, parent, false, null, null);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-        {
-            return (T)Cloner.Instantiate(original, parent, worldPositionStays, null, null);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            return (T)Cloner.Instantiate(original, null, false, position, rotation);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return (T)Cloner.Instantiate(original, parent, false, position, rotation);
-        }
-
         // ---- Destroy ----
         public static void Destroy(Object obj)
         {
@@ -168,12 +147,7 @@ namespace UnityEngine
 
     public enum PrimitiveType
     {
-        Sphere,
-        Capsule,
-        Cylinder,
-        Cube,
-        Plane,
-        Quad
+        Cube
     }
 
     public sealed class GameObject : Object
@@ -183,10 +157,6 @@ namespace UnityEngine
         internal bool _activeSelf = true;
         internal SceneData _scene;
         string _tag = "Untagged";
-
-        public GameObject() : this("New Game Object")
-        {
-        }
 
         public GameObject(string name) : this(name, null)
         {
@@ -270,11 +240,6 @@ namespace UnityEngine
             }
         }
 
-        public Scene scene
-        {
-            get { return new Scene(_scene); }
-        }
-
         public bool CompareTag(string tag)
         {
             return _tag == tag;
@@ -333,12 +298,9 @@ namespace UnityEngine
             }
             foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (var t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
+                if (req.m_Type0 != null && GetComponent(req.m_Type0) == null)
                 {
-                    if (t != null && GetComponent(t) == null)
-                    {
-                        AddComponent(t);
-                    }
+                    AddComponent(req.m_Type0);
                 }
             }
             var c = (Component)Activator.CreateInstance(componentType, true);
@@ -407,37 +369,9 @@ namespace UnityEngine
             return _components.Where(c => !c._destroyed && c is T).Cast<T>().ToArray();
         }
 
-        public Component[] GetComponents(Type type)
-        {
-            return _components.Where(c => !c._destroyed && type.IsInstanceOfType(c)).ToArray();
-        }
-
-        public T GetComponentInChildren<T>(bool includeInactive = false)
-        {
-            return GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
-        }
-
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             return Engine.InChildren(this, typeof(T), includeInactive).Cast<T>().ToArray();
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            return GetComponentsInParent<T>(false).FirstOrDefault();
-        }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            var list = new List<T>();
-            for (var t = _transform; t != null; t = t._parent)
-            {
-                if (includeInactive || t._gameObject.activeInHierarchy)
-                {
-                    list.AddRange(t._gameObject.GetComponents<T>());
-                }
-            }
-            return list.ToArray();
         }
     }
 
@@ -455,12 +389,6 @@ namespace UnityEngine
             get { return _gameObject != null ? _gameObject._transform : null; }
         }
 
-        public string tag
-        {
-            get { return _gameObject.tag; }
-            set { _gameObject.tag = value; }
-        }
-
         public bool CompareTag(string tag)
         {
             return _gameObject.CompareTag(tag);
@@ -471,39 +399,14 @@ namespace UnityEngine
             return _gameObject.GetComponent<T>();
         }
 
-        public Component GetComponent(Type type)
-        {
-            return _gameObject.GetComponent(type);
-        }
-
         public T[] GetComponents<T>()
         {
             return _gameObject.GetComponents<T>();
         }
 
-        public Component[] GetComponents(Type type)
-        {
-            return _gameObject.GetComponents(type);
-        }
-
-        public T GetComponentInChildren<T>(bool includeInactive = false)
-        {
-            return _gameObject.GetComponentInChildren<T>(includeInactive);
-        }
-
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             return _gameObject.GetComponentsInChildren<T>(includeInactive);
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            return _gameObject.GetComponentInParent<T>();
-        }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            return _gameObject.GetComponentsInParent<T>(includeInactive);
         }
     }
 
@@ -574,14 +477,6 @@ namespace UnityEngine
             return co;
         }
 
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (var co in Engine.Coroutines.Where(c => c._owner == this && c._root == routine).ToList())
-            {
-                co.Stop();
-            }
-        }
-
         public void StopCoroutine(Coroutine routine)
         {
             if (routine != null && routine._owner == this)
@@ -601,16 +496,6 @@ namespace UnityEngine
         public void Invoke(string methodName, float time)
         {
             Engine.Invokes.Add(new Engine.InvokeEntry { Owner = this, Method = methodName, Due = Engine.Now + time });
-        }
-
-        public void CancelInvoke()
-        {
-            Engine.Invokes.RemoveAll(i => i.Owner == this);
-        }
-
-        public void CancelInvoke(string methodName)
-        {
-            Engine.Invokes.RemoveAll(i => i.Owner == this && i.Method == methodName);
         }
     }
 
@@ -1086,13 +971,6 @@ namespace UnityEngine
                 {
                     co._wait = Coroutine.WaitKind.Seconds;
                     co._resumeAt = Now + ws.m_Seconds;
-                    return;
-                }
-                var wr = y as WaitForSecondsRealtime;
-                if (wr != null)
-                {
-                    co._wait = Coroutine.WaitKind.Seconds;
-                    co._resumeAt = Now + wr.waitTime;
                     return;
                 }
                 if (y is WaitForEndOfFrame)

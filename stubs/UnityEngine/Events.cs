@@ -8,7 +8,6 @@ using System.Linq;
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
-    public delegate void UnityAction<T0>(T0 arg0);
 
     [Serializable]
     public abstract class UnityEventBase
@@ -26,15 +25,6 @@ namespace UnityEngine.Events
             if (call != null)
             {
                 _listeners.Add(new Listener { Call = call, Persistent = Engine.BuilderDepth > 0 || Engine.CallbackDepth == 0 });
-            }
-        }
-
-        protected void Remove(Delegate call)
-        {
-            int i = _listeners.FindLastIndex(l => Equals(l.Call, call));
-            if (i >= 0)
-            {
-                _listeners.RemoveAt(i);
             }
         }
 
@@ -78,15 +68,12 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) { Add(call); }
-        public void RemoveListener(UnityAction call) { Remove(call); }
         public void Invoke() { InvokeAll(null); }
     }
 
     [Serializable]
     public class UnityEvent<T0> : UnityEventBase
     {
-        public void AddListener(UnityAction<T0> call) { Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { Remove(call); }
         public void Invoke(T0 arg0) { InvokeAll(new object[] { arg0 }); }
     }
 }

@@ -8,11 +8,7 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None = 0,
-        Backspace = 8,
-        Return = 13,
-        Escape = 27,
-        Space = 32
+        Escape = 27
     }
 
     /// <summary>Mouse button 0 and keys as the host sets them; down / up edges last for the next Step only.</summary>
@@ -173,7 +169,6 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Collider2D collider { get; set; }
-        public Vector2 point { get; set; }
 
         public Transform transform
         {
@@ -222,7 +217,7 @@ namespace UnityEngine
         {
             return Object.FindObjectsOfType<Collider2D>()
                 .Where(c => c.enabled && c.Contains(origin))
-                .Select(c => new RaycastHit2D { collider = c, point = origin })
+                .Select(c => new RaycastHit2D { collider = c })
                 .ToArray();
         }
     }

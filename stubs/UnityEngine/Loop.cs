@@ -11,15 +11,11 @@ namespace UnityEngine
     {
         public const float FixedDeltaTime = 1f / 60f;
 
-        /// <summary>Stand-in only (same assembly): raised by Reset so other stand-ins drop their static state.</summary>
-        internal static event Action OnReset;
-
         public static void Step()
         {
             float dt = FixedDeltaTime * Time.timeScale;
             Time.frameCount++;
             Time.deltaTime = dt;
-            Time.unscaledDeltaTime = FixedDeltaTime;
             Engine.Now += dt;
             Input.BeginFrame();
             SceneManagement.SceneManager.RunPending();
@@ -44,14 +40,7 @@ namespace UnityEngine
             EventSystems.EventSystem.ResetSystems();
             PlayerPrefs.Forget();
             AudioSource.PlayedLog.Clear();
-            AudioListener.volume = 1f;
-            AudioListener.pause = false;
             Random.InitState(0);
-            var handler = OnReset;
-            if (handler != null)
-            {
-                handler();
-            }
         }
     }
 
@@ -60,19 +49,12 @@ namespace UnityEngine
         public static float timeScale = 1f;
 
         public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
         public static int frameCount { get; internal set; }
-
-        public static float time
-        {
-            get { return (float)Engine.Now; }
-        }
 
         internal static void ResetTime()
         {
             timeScale = 1f;
             deltaTime = 0f;
-            unscaledDeltaTime = 0f;
             frameCount = 0;
         }
     }
@@ -92,7 +74,6 @@ namespace UnityEngine
         }
 
         internal readonly MonoBehaviour _owner;
-        internal readonly IEnumerator _root;
         internal readonly Stack<IEnumerator> _stack = new Stack<IEnumerator>();
         internal bool _done;
         internal WaitKind _wait;
@@ -103,7 +84,6 @@ namespace UnityEngine
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             _owner = owner;
-            _root = routine;
             _stack.Push(routine);
         }
 
@@ -127,55 +107,6 @@ namespace UnityEngine
     {
     }
 
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-
-        public object Current
-        {
-            get { return null; }
-        }
-
-        public bool MoveNext()
-        {
-            return keepWaiting;
-        }
-
-        public virtual void Reset()
-        {
-        }
-    }
-
-    /// <summary>Waits in game time (the stand-in has no separate real clock).</summary>
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        double _until = -1;
-
-        public WaitForSecondsRealtime(float time)
-        {
-            waitTime = time;
-        }
-
-        public float waitTime { get; set; }
-
-        public override bool keepWaiting
-        {
-            get
-            {
-                if (_until < 0)
-                {
-                    _until = Engine.Now + waitTime;
-                }
-                if (Engine.Now >= _until - 1e-6)
-                {
-                    _until = -1;
-                    return false;
-                }
-                return true;
-            }
-        }
-    }
-
     public class AsyncOperation : YieldInstruction
     {
         internal bool _done;
@@ -183,11 +114,6 @@ namespace UnityEngine
         public bool isDone
         {
             get { return _done; }
-        }
-
-        public float progress
-        {
-            get { return _done ? 1f : 0f; }
         }
 
         internal void Finish()

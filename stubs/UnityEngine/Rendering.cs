@@ -1,14 +1,10 @@
-// Stand-in for the Unity engine (not rebuilt): renderers and art as plain records (nothing is drawn): Sprite and
-// Texture2D as blank placeholders of a size and colour, SpriteRenderer, ParticleSystem and Animator as plain state
-// holders; written from how the game's scripts use them.
-using System.Collections.Generic;
-
+// Stand-in for the Unity engine (not rebuilt): renderers and art as plain records (nothing is drawn): Sprite as a
+// blank placeholder of a size whose Texture2D has one colour, SpriteRenderer as a plain state holder, ParticleSystem
+// and Animator doing nothing; written from how the game's scripts use them.
 namespace UnityEngine
 {
     public class Texture : Object
     {
-        public int width { get; protected set; }
-        public int height { get; protected set; }
     }
 
     /// <summary>A blank texture: every pixel has one colour.</summary>
@@ -18,8 +14,6 @@ namespace UnityEngine
 
         public Texture2D(int width, int height)
         {
-            this.width = width;
-            this.height = height;
         }
 
         /// <summary>Stand-in only: a texture of one colour.</summary>
@@ -38,18 +32,13 @@ namespace UnityEngine
     {
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
-        public float pixelsPerUnit { get; private set; }
 
-        /// <summary>pivot is normalised (0..1) here and kept in pixels, as Unity's Sprite.pivot gives it.</summary>
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
         {
             return new Sprite
             {
                 texture = texture,
                 rect = rect,
-                pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height),
-                pixelsPerUnit = pixelsPerUnit,
                 name = texture != null ? texture.name : ""
             };
         }
@@ -64,17 +53,9 @@ namespace UnityEngine
     public class Renderer : Component
     {
         [SerializeField]
-        bool _rendererEnabled = true;
-        [SerializeField]
         string _sortingLayerName = "Default";
         [SerializeField]
         int _sortingOrder;
-
-        public bool enabled
-        {
-            get { return _rendererEnabled; }
-            set { _rendererEnabled = value; }
-        }
 
         public string sortingLayerName
         {
@@ -117,7 +98,7 @@ namespace UnityEngine
     {
     }
 
-    /// <summary>Plays nothing; isPlaying is true from Play for its duration (or until Stop when looping).</summary>
+    /// <summary>Plays nothing.</summary>
     public sealed class ParticleSystem : Component
     {
         public struct MainModule
@@ -134,66 +115,27 @@ namespace UnityEngine
                 get { return _system.duration; }
                 set { _system.duration = value; }
             }
-
-            public bool loop
-            {
-                get { return _system.loop; }
-                set { _system.loop = value; }
-            }
         }
 
         [SerializeField]
         float duration = 1f;
-        [SerializeField]
-        bool loop;
-        bool _playing;
-        bool _paused;
-        double _startedAt;
 
         public MainModule main
         {
             get { return new MainModule(this); }
         }
 
-        public bool isPlaying
-        {
-            get { return _playing && !_paused && (loop || Engine.Now - _startedAt < duration); }
-        }
-
         public void Play()
         {
-            _playing = true;
-            _paused = false;
-            _startedAt = Engine.Now;
         }
 
         public void Stop()
         {
-            _playing = false;
-            _paused = false;
-        }
-
-        public void Pause()
-        {
-            _paused = true;
         }
     }
 
-    /// <summary>Keeps the parameters and state it is told; nothing animates.</summary>
+    /// <summary>Nothing animates.</summary>
     public class Animator : Behaviour
     {
-        readonly Dictionary<string, object> _parameters = new Dictionary<string, object>();
-        public float speed = 1f;
-
-        public void SetBool(string name, bool value)
-        {
-            _parameters[name] = value;
-        }
-
-        public bool GetBool(string name)
-        {
-            object v;
-            return _parameters.TryGetValue(name, out v) && v is bool && (bool)v;
-        }
     }
 }

@@ -21,11 +21,6 @@ namespace UnityEngine.SceneManagement
             _data = data;
         }
 
-        public string name
-        {
-            get { return _data == null ? null : _data.Name; }
-        }
-
         public GameObject[] GetRootGameObjects()
         {
             var d = _data;
@@ -75,11 +70,6 @@ namespace UnityEngine.SceneManagement
         public static void LoadScene(string sceneName, LoadSceneMode mode)
         {
             Load(sceneName, mode);
-        }
-
-        public static AsyncOperation LoadSceneAsync(string sceneName)
-        {
-            return LoadSceneAsync(sceneName, LoadSceneMode.Single);
         }
 
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)

@@ -13,7 +13,6 @@ namespace UnityEngine
     public enum LogType
     {
         Error,
-        Assert,
         Warning,
         Log,
         Exception
@@ -27,63 +26,32 @@ namespace UnityEngine
             return message == null ? "Null" : message.ToString();
         }
 
-        internal static void Write(LogType type, string text, string stack = "")
+        internal static void Write(LogType type, string text)
         {
-            string prefix = type == LogType.Error || type == LogType.Assert ? "ERROR: " : type == LogType.Warning ? "WARNING: " : type == LogType.Exception ? "EXCEPTION: " : "";
+            string prefix = type == LogType.Error ? "ERROR: " : type == LogType.Warning ? "WARNING: " : type == LogType.Exception ? "EXCEPTION: " : "";
             Console.Out.WriteLine(prefix + text);
-            Application.Report(text, stack, type);
         }
 
         public static void Log(object message) { Write(LogType.Log, Text(message)); }
-        public static void Log(object message, Object context) { Write(LogType.Log, Text(message)); }
         public static void LogWarning(object message) { Write(LogType.Warning, Text(message)); }
-        public static void LogWarning(object message, Object context) { Write(LogType.Warning, Text(message)); }
         public static void LogError(object message) { Write(LogType.Error, Text(message)); }
         public static void LogError(object message, Object context) { Write(LogType.Error, Text(message)); }
 
         public static void LogException(Exception exception)
         {
-            Write(LogType.Exception, exception == null ? "Null" : exception.ToString(), exception?.StackTrace ?? "");
+            Write(LogType.Exception, exception == null ? "Null" : exception.ToString());
         }
 
         public static void Break()
-        {
-        }
-
-        public static void DrawLine(Vector3 start, Vector3 end, Color color = default(Color), float duration = 0f, bool depthTest = true)
         {
         }
     }
 
     public static class Application
     {
-        public delegate void LogCallback(string condition, string stackTrace, LogType type);
-
-        /// <summary>Every message written through Debug (as Unity raises it).</summary>
-        public static event LogCallback logMessageReceived;
-
-        public static bool isPlaying
-        {
-            get { return true; }
-        }
-
         public static void OpenURL(string url)
         {
             Debug.Log("OpenURL: " + url);
-        }
-
-        public static void Quit()
-        {
-            Debug.Log("Application.Quit");
-        }
-
-        internal static void Report(string text, string stack, LogType type)
-        {
-            var h = logMessageReceived;
-            if (h != null)
-            {
-                h(text, stack, type);
-            }
         }
     }
 
@@ -199,11 +167,6 @@ namespace UnityEngine
         public static T[] FindObjectsOfTypeAll<T>() where T : Object
         {
             return Engine.FindAll(typeof(T), true).Cast<T>().ToArray();
-        }
-
-        public static T Load<T>(string path) where T : Object
-        {
-            return null;
         }
     }
 }

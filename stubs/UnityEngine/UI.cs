@@ -65,9 +65,7 @@ namespace UnityEngine.EventSystems
     {
         public enum InputButton
         {
-            Left,
-            Right,
-            Middle
+            Left
         }
 
         public PointerEventData(EventSystem eventSystem) : base(eventSystem)
@@ -75,8 +73,6 @@ namespace UnityEngine.EventSystems
         }
 
         public InputButton button { get; set; }
-
-        public Vector2 position { get; set; }
     }
 
     public interface IEventSystemHandler
@@ -108,9 +104,7 @@ namespace UnityEngine
 {
     public enum RenderMode
     {
-        ScreenSpaceOverlay,
-        ScreenSpaceCamera,
-        WorldSpace
+        ScreenSpaceOverlay
     }
 
     public sealed class Canvas : Behaviour
@@ -166,8 +160,6 @@ namespace UnityEngine.UI
         public enum Type
         {
             Simple,
-            Sliced,
-            Tiled,
             Filled
         }
 
@@ -331,31 +323,9 @@ namespace UnityEngine.UI
     [Serializable]
     public class RectOffset
     {
-        [SerializeField]
-        int m_Left;
-        [SerializeField]
-        int m_Right;
-        [SerializeField]
-        int m_Top;
-        [SerializeField]
-        int m_Bottom;
-
         public RectOffset()
         {
         }
-
-        public RectOffset(int left, int right, int top, int bottom)
-        {
-            m_Left = left;
-            m_Right = right;
-            m_Top = top;
-            m_Bottom = bottom;
-        }
-
-        public int left { get { return m_Left; } set { m_Left = value; } }
-        public int right { get { return m_Right; } set { m_Right = value; } }
-        public int top { get { return m_Top; } set { m_Top = value; } }
-        public int bottom { get { return m_Bottom; } set { m_Bottom = value; } }
     }
 
     public abstract class LayoutGroup : UIBehaviour
@@ -376,8 +346,7 @@ namespace UnityEngine.UI
         public enum Constraint
         {
             Flexible,
-            FixedColumnCount,
-            FixedRowCount
+            FixedColumnCount
         }
 
         public Vector2 cellSize = new Vector2(100f, 100f);
