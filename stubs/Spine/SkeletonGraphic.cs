@@ -1,6 +1,6 @@
 // Stand-in for the Spine runtime (spine-unity; not the library): a small own implementation written from
-// the game's calls. A renderer stand-in that keeps what it is told: the animations set and queued on
-// each track (with their loop flags and delays) and the slot colours; nothing is animated or drawn.
+// the game's calls. A renderer stand-in with a skeleton of named slots; the animations and slot colours
+// it is told are not kept, nothing is animated or drawn.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -45,7 +45,6 @@ namespace Spine
     public class Slot
     {
         public SlotData Data { get; private set; }
-        public float R = 1, G = 1, B = 1, A = 1;
 
         public Slot(SlotData data)
         {
@@ -72,55 +71,14 @@ namespace Spine
         }
     }
 
-    public class Animation
-    {
-        public string Name { get; private set; }
-
-        public Animation(string name)
-        {
-            Name = name;
-        }
-    }
-
-    public class TrackEntry
-    {
-        public int TrackIndex { get; internal set; }
-        public Animation Animation { get; internal set; }
-        public bool Loop { get; set; }
-        public float Delay { get; set; }
-    }
-
     public class AnimationState
     {
-        // Per track: the current entry first, then the queued ones (stand-in record).
-        private readonly Dictionary<int, List<TrackEntry>> _tracks = new Dictionary<int, List<TrackEntry>>();
-
-        // Replaces the track's current animation and drops what was queued on it.
-        public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
+        public void SetAnimation(int trackIndex, string animationName, bool loop)
         {
-            var entry = Entry(trackIndex, animationName, loop, 0f);
-            _tracks[trackIndex] = new List<TrackEntry> { entry };
-            return entry;
         }
 
-        // Queues an animation after the track's last one.
-        public TrackEntry AddAnimation(int trackIndex, string animationName, bool loop, float delay)
+        public void AddAnimation(int trackIndex, string animationName, bool loop, float delay)
         {
-            var entry = Entry(trackIndex, animationName, loop, delay);
-            List<TrackEntry> track;
-            if (!_tracks.TryGetValue(trackIndex, out track))
-            {
-                _tracks[trackIndex] = track = new List<TrackEntry>();
-            }
-            track.Add(entry);
-            return entry;
-        }
-
-        // Stand-in only: the current entry and the queued ones of a track, in order.
-
-        private static TrackEntry Entry(int trackIndex, string animationName, bool loop, float delay)
-        {
-            return new TrackEntry { TrackIndex = trackIndex, Animation = new Animation(animationName), Loop = loop, Delay = delay };
         }
     }
 }
@@ -169,10 +127,6 @@ namespace Spine.Unity
     {
         public static void SetColor(this Slot slot, Color color)
         {
-            slot.R = color.r;
-            slot.G = color.g;
-            slot.B = color.b;
-            slot.A = color.a;
         }
     }
 }
