@@ -14,7 +14,6 @@ public class AdsManager : FenraroComponent
     public static AdsManager Instance;
 
     public BoolReactiveProperty VideoAdsReady = new BoolReactiveProperty();
-    public BoolReactiveProperty InterstitialAdsReady = new BoolReactiveProperty();
 
     public string InterstitialUnitId = "interstitial";
     public string VideoUnitId = "rewarded_video";
@@ -31,7 +30,7 @@ public class AdsManager : FenraroComponent
     protected override void Register()
     {
         base.Register();
-        Interstitial = CreateUnit(AdFormat.Interstitial, InterstitialUnitId, AdsType.Interstitial, InterstitialAdsReady);
+        Interstitial = CreateUnit(AdFormat.Interstitial, InterstitialUnitId, AdsType.Interstitial, null);
         Video = CreateUnit(AdFormat.RewardedVideo, VideoUnitId, AdsType.Video, VideoAdsReady);
 
         OnEvent<AdsRequestCommand>().Subscribe(HandleRequest);
@@ -45,25 +44,29 @@ public class AdsManager : FenraroComponent
         var unit = new AdUnit(format, unitId);
         unit.Loaded += () =>
         {
-            ready.Value = true;
+            if (ready != null)
+            {
+                ready.Value = true;
+            }
             Publish(new AdsCallBackEvent(adsType, AdsCallBackEnum.Loaded));
         };
         unit.FailedToLoad += () =>
         {
-            ready.Value = false;
+            if (ready != null)
+            {
+                ready.Value = false;
+            }
             Publish(new AdsCallBackEvent(adsType, AdsCallBackEnum.FailedToload));
         };
         unit.Opened += () =>
         {
-            ready.Value = false;
+            if (ready != null)
+            {
+                ready.Value = false;
+            }
             Publish(new AdsCallBackEvent(adsType, AdsCallBackEnum.Opening));
         };
         unit.Rewarded += () => Publish(new AdsCallBackEvent(adsType, AdsCallBackEnum.AdRewarded));
-        unit.Skipped += () =>
-        {
-            Publish(new AdsCallBackEvent(adsType, AdsCallBackEnum.Skipped));
-            unit.Load();
-        };
         unit.Closed += () =>
         {
             Publish(new AdsCallBackEvent(adsType, AdsCallBackEnum.Closed));

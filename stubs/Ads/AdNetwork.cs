@@ -17,17 +17,10 @@ namespace AdNetwork
         public readonly AdFormat Format;
         public readonly string UnitId;
 
-        /// <summary>
-        /// A rewarded video is watched to the end (Rewarded, then Closed) unless this is false, in which
-        /// case it is skipped (Skipped, no Closed).
-        /// </summary>
-        public bool WatchToEnd = true;
-
         public event Action Loaded;
         public event Action FailedToLoad;
         public event Action Opened;
         public event Action Rewarded;
-        public event Action Skipped;
         public event Action Closed;
 
         public bool IsLoaded { get; private set; }
@@ -67,20 +60,10 @@ namespace AdNetwork
 
             if (Format == AdFormat.RewardedVideo)
             {
-                if (WatchToEnd)
-                {
-                    Rewarded?.Invoke();
-                    Closed?.Invoke();
-                }
-                else
-                {
-                    Skipped?.Invoke();
-                }
+                Rewarded?.Invoke();
             }
-            else
-            {
-                Closed?.Invoke();
-            }
+
+            Closed?.Invoke();
 
             return true;
         }
