@@ -44,26 +44,17 @@ public class AdsManager : FenraroComponent
         var unit = new AdUnit(format, unitId);
         unit.Loaded += () =>
         {
-            if (ready != null)
-            {
-                ready.Value = true;
-            }
+            ready?.Value = true;
             Publish(new AdsCallBackEvent(adsType, AdsCallBackEnum.Loaded));
         };
         unit.FailedToLoad += () =>
         {
-            if (ready != null)
-            {
-                ready.Value = false;
-            }
+            ready?.Value = false;
             Publish(new AdsCallBackEvent(adsType, AdsCallBackEnum.FailedToload));
         };
         unit.Opened += () =>
         {
-            if (ready != null)
-            {
-                ready.Value = false;
-            }
+            ready?.Value = false;
             Publish(new AdsCallBackEvent(adsType, AdsCallBackEnum.Opening));
         };
         unit.Rewarded += () => Publish(new AdsCallBackEvent(adsType, AdsCallBackEnum.AdRewarded));
