@@ -209,7 +209,7 @@ namespace UnityEngine
 
     internal static class Cloner
     {
-        internal static Object Instantiate(Object original, Transform parent, bool worldPositionStays, Vector3? position, Quaternion? rotation)
+        internal static Object Instantiate(Object original)
         {
             if ((object)original == null || original._destroyed)
             {
@@ -220,7 +220,7 @@ namespace UnityEngine
             {
                 return CloneAsset(original);
             }
-            var scene = parent != null ? parent._gameObject._scene : Engine.SceneForNewObject();
+            var scene = Engine.SceneForNewObject();
             var map = new Dictionary<Object, Object>();
             var clone = Shell(srcGo, null, scene, map);
             clone._name = srcGo._name + "(Clone)";
@@ -231,23 +231,8 @@ namespace UnityEngine
                     Serializer.CopyFields(pair.Key, pair.Value, map, 0);
                 }
             }
-            var t = clone._transform;
-            var st = srcGo._transform;
-            if (parent != null)
-            {
-                t._parent = parent;
-                parent._children.Add(t);
-            }
-            if (position.HasValue)
-            {
-                t.position = position.Value;
-                t.rotation = rotation.Value;
-            }
-            else if (parent == null || worldPositionStays)
-            {
-                t.position = st.position;
-                t.rotation = st.rotation;
-            }
+            clone._transform.position = srcGo._transform.position;
+            clone._transform.rotation = srcGo._transform.rotation;
             if (clone.activeInHierarchy && Engine.IsLive(clone))
             {
                 Engine.Refresh(clone);

@@ -199,20 +199,12 @@ namespace UnityEngine
 
         public void Translate(Vector3 translation, Space relativeTo)
         {
-            position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
+            position += TransformDirection(translation);
         }
 
         public void Rotate(Vector3 eulers, Space relativeTo)
         {
-            var q = Quaternion.Euler(eulers);
-            if (relativeTo == Space.Self)
-            {
-                localRotation = _localRotation * q;
-            }
-            else
-            {
-                rotation = q * rotation;
-            }
+            localRotation = _localRotation * Quaternion.Euler(eulers);
         }
 
         internal virtual void CopyFrom(Transform other)
