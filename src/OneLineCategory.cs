@@ -67,13 +67,14 @@ public class OneLineCategory : Category
 		bool result = true;
 		for (var i = 0; i < matx.GetLength(0); i++)
 		{
-			// Starts at j = i, so each unordered pair is checked once, from the upper triangle.
+			// Starts at j = i, so each unordered pair is checked once; both cells of the pair are
+			// read, since a locked edge from a higher to a lower vertex counts only below the diagonal.
 			for (var j = i; j < matx.GetLength(1); j++)
 			{
-				if (matx[i, j] > 0)
+				if (matx[i, j] > 0 || matx[j, i] > 0)
 				{
 					result = false;
-					Debug.Log(i + "/" + j + ":" + matx[i, j]);
+					Debug.Log(i + "/" + j + ":" + Math.Max(matx[i, j], matx[j, i]));
 				}
 			}
 		}
@@ -101,10 +102,10 @@ public class OneLineCategory : Category
 			{
 				for (var j = i; j < matx.GetLength(1); j++)
 				{
-					if (matx[i, j] > 0)
+					if (matx[i, j] > 0 || matx[j, i] > 0)
 					{
 						result = false;
-						Debug.Log(i + "/" + j + ":" + matx[i, j]);
+						Debug.Log(i + "/" + j + ":" + Math.Max(matx[i, j], matx[j, i]));
 					}
 				}
 			}

@@ -8,13 +8,13 @@ using Xunit;
 
 public class SolveTests
 {
-    /// <summary>A level of n vertices and the given edges ("ab" joins vertex a and vertex b).</summary>
+    /// <summary>A level of n vertices and the given edges ("ab" joins vertex a and vertex b, "a>b" is one-way).</summary>
     static OneLineLevel Figure(int n, string edges, string solve = "")
     {
         return new OneLineLevel
         {
             vertices = Enumerable.Range(0, n).Select(i => new OneLineVertice {id = i.ToString()}).ToList(),
-            edges = edges.Split(' ').Select(e => new OneLineEdge {startId = e[0] - '0', endId = e[1] - '0'}).ToList(),
+            edges = edges.Split(' ').Select(e => new OneLineEdge {startId = e[0] - '0', endId = e[^1] - '0', locked = e.Length == 3}).ToList(),
             Solve = solve.Split(',', StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).ToList()
         };
     }
@@ -60,6 +60,8 @@ public class SolveTests
     [InlineData(3, "01 12 20", "0,1,2,0", true, "0,1,2,0")]
     [InlineData(4, "01 12 23", "0,1", true, "0,1,2,3")]
     [InlineData(4, "01 02 03", "0,1", false, "")]
+    // A stroke that leaves out the one-way edge 2 -> 0 is no solution; the repaired one takes it.
+    [InlineData(3, "01 12 2>0", "0,1,2", true, "2,0,1,2")]
     public void CheckSolveKeepsARightSolutionRepairsAWrongOneAndEmptiesItWhenNoneIsFound(int n, string edges, string solve, bool solvable, string after)
     {
         var level = Figure(n, edges, solve);
