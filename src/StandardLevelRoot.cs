@@ -272,8 +272,10 @@ public class StandardLevelRoot : LevelManager
 
 
                 // The category list is rebuilt for the chosen group before the screen is
-                // requested, so the screen's StartLoad sees the new views.
+                // requested, so the screen's StartLoad sees the new views. The old group's category
+                // view goes with them, so a tap on a reused view still sets the new category.
                 CategoryViewPool.ReturnAll();
+                CurrentCategoryView.Value = null;
                 for (var i = 0; i < LevelDatabaseController.CategoryGroup.Categories.Count; i++)
                 {
                     var item = RentCategoryView(i);
@@ -364,6 +366,7 @@ public class StandardLevelRoot : LevelManager
             // level when GameWinEvent arrives.
             var result = PlayerData.AddData(playerData);
             PlayerData.SaveData();
+            UpdateCategoryGroup();
 
             var stars = new GameWinResult()
             {
@@ -401,12 +404,14 @@ public class StandardLevelRoot : LevelManager
             LevelDatabaseController.Next();
 
             // Crossing a group boundary rebuilds the category views so the lookups below find the
-            // new indices.
+            // new indices; the old group's category view goes with them, so the level views are
+            // rebuilt too, even when the new category index equals the old one.
             if (CurrentCategoryGroupView.Value.Index != LevelDatabaseController.GroupIndex)
             {
                 CurrentCategoryGroupView.Value = CategoryGroupViewPool.ActiveItems.Find(x => x.Index == LevelDatabaseController.GroupIndex);
 
                 CategoryViewPool.ReturnAll();
+                CurrentCategoryView.Value = null;
                 for (var i = 0; i < LevelDatabaseController.CategoryGroup.Categories.Count; i++)
                 {
                     var item = RentCategoryView(i);
@@ -414,7 +419,7 @@ public class StandardLevelRoot : LevelManager
                 }
             }
 
-            if (CurrentCategoryView.Value.Index != LevelDatabaseController.CategoryIndex)
+            if (CurrentCategoryView.Value == null || CurrentCategoryView.Value.Index != LevelDatabaseController.CategoryIndex)
             {
                 CurrentCategoryView.Value = CategoryViewPool.ActiveItems.Find(x => x.Index == LevelDatabaseController.CategoryIndex);
 

@@ -28,6 +28,20 @@ public class LevelSelectTests
         Assert.Contains("label: TxtUnlockMessage = Clear Basics to unlock this pack", packs);
     }
 
+    [Fact]
+    public void WinningTheLastLevelOfAGroupOpensTheNextAndAPackOfAnotherGroupShowsItsOwnName()
+    {
+        using var run = new GameRun();
+        run.Save(Board.At("022", "000 001 002 003 010 011 012 020 021"));
+        var output = run.Play("wait 8", "drag 152 533 539 533 926 533 733 959 539 533 346 959 733 959 539 1385 346 959 152 533",
+            "wait 2", "click BtnNext", "wait 2", "click BtnBack", "wait 2", "click BtnBack", "wait 2", "click BtnBack", "wait 2",
+            "show", "click BtnGroup", "wait 2", "click BtnPack", "wait 2", "show");
+
+        // Without a restart: Easy is complete and Hard open; from Doubles back to Easy's first pack.
+        Assert.Equal("Easy 10/10 Hard 0/6", Labels(GameRun.Show(output, 0), "TxtGroupName", "TxtGroupProgress", "TxtLocked"));
+        Assert.Contains("label: TxtCategoryName = Basics", GameRun.Show(output, 1));
+    }
+
     [Theory]
     // Arrows opens when all of Basics is won, Shapes when the last level of Arrows is, Hard when all of Easy is.
     [InlineData("", "Basics Arrows Locked Shapes Locked", "Easy Hard Locked")]

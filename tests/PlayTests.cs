@@ -97,6 +97,22 @@ public class PlayTests
     }
 
     [Fact]
+    public void NextFromAOnePackGroupStartsTheFirstLevelOfTheNextGroup()
+    {
+        using var run = new GameRun();
+        run.Save(Board.At("003"));
+        run.Play("wait 8");
+        var root = (StandardLevelRoot) LevelManager.Instance;
+        // Easy keeps only Basics, so its last pack and Hard's first have the same index.
+        root.Database.CategoryGroups[0].Categories.RemoveRange(1, 2);
+
+        root.Next();
+
+        Assert.Same(root.Database.CategoryGroups[1].Categories[0][0], root.CurrentLevelView.Value.Descriptor);
+        Assert.Equal("Doubles", root.CategoryName.Value);
+    }
+
+    [Fact]
     public void UndoRemovesTheLastStepReplayRestartsAndNextShowsRateUsEveryThirdWinUntilNever()
     {
         using var run = new GameRun();
