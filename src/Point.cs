@@ -197,9 +197,9 @@ public class Point {
 	}
 
 	public override int GetHashCode() {
-		// Uses the reference hash while Equals compares values, so equal Points can still hash
-		// differently in sets and dictionaries.
-		return base.GetHashCode();
+		// Built from the same values Equals compares, so equal Points hash alike in sets and
+		// dictionaries.
+		return (Col * 397) ^ Row;
 	}
 
 	public static bool operator !=(Point emp1, Point emp2) {

@@ -138,6 +138,9 @@ public class BoardTests
             Assert.Equal(cell, PointExtension.GetPoint(centre + new Vector3(-0.4f, -0.4f, 0)));
             Assert.Equal(cell, PointExtension.GetPoint(centre + new Vector3(0.4f, 0.4f, 0)));
         }
+        // Equal Points are one key in a set or dictionary.
+        Assert.Single(new HashSet<Point> {new Point(2, 1), new Point(2, 1)});
+        Assert.True(new Dictionary<Point, int> {{new Point(2, 1), 5}}.ContainsKey(new Point(2, 1)));
         Point.TotalCols = Point.TotalRows = 0;
     }
 
