@@ -127,8 +127,9 @@ public class OneLine_EdgeView : FenraroPoolItemView
 			LineNumber.gameObject.SetActive(false);
 		}
 
-		// Reset last so the Passed subscriber redraws the sprites for the new repeat setting.
-		Passed.Value = 0;
+		// Reset last so the Passed subscriber redraws the sprites for the new repeat setting, even
+		// when a pooled edge already holds zero passes.
+		Passed.SetValueAndForceNotify(0);
 	}
 
 	public override void ResetItem()
