@@ -45,6 +45,7 @@ public class OneLine_GameRootView : SampleGameRoot
     private int[,] _matrix;
     public Text WinTitle;
     private IDisposable _pointerDisposable;
+    private IDisposable _playScreenDisposable;
     private string[] _compliments = {"AWESOME!", "AMAZING!", "EXCELLENT!", "GREAT!"};
 
     protected FenraroViewPool<OneLine_VerticeView> VerticePool
@@ -476,7 +477,9 @@ public class OneLine_GameRootView : SampleGameRoot
         // what a win and Next do.
         OnDailyQuest.Value = _startLevel is OneLineStartLevel;
 
-        this.OnEvent<RequestScreenCommand>().Where(d => d.RequestScreenType == typeof(PlayScreen))
+        // Replaces the subscription of the previous start, so starts do not pile up handlers.
+        _playScreenDisposable?.Dispose();
+        _playScreenDisposable = this.OnEvent<RequestScreenCommand>().Where(d => d.RequestScreenType == typeof(PlayScreen))
             .Subscribe(_ => Pointer.Stop());
 
         LevelDescriptor = _startLevel.Level;
@@ -633,7 +636,7 @@ public class OneLine_GameRootView : SampleGameRoot
 
         Publish(new AnalyticLogEvent("game_scene_win", "level_name", LevelRoot.LevelDatabaseController.GlobalLevel()));
         Publish(new AnalyticLogEvent("game_scene_win", "total_level_finish", LevelRoot.CountPassedLevel()));
-        Publish(new AnalyticLogEvent("game_scene_level_win_duration", "level_duration", DateTime.Today.Minute - Minute));
+        Publish(new AnalyticLogEvent("game_scene_level_win_duration", "level_duration", (int) (DateTime.Now.Ticks / TimeSpan.TicksPerMinute) - Minute));
     }
 
     public override void GameRoot_Undo()

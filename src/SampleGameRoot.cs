@@ -19,9 +19,9 @@ public class SampleGameRoot : BaseGameRoot
     public override void GameRoot_StartLevel(StartLevelEvent data)
     {
         base.GameRoot_StartLevel(data);
-        // Only the minute of the hour is stored. Win subtracts it from the current minute, so a
-        // start at minute 12 and a win at minute 15 log 3.
-        Minute = DateTime.Now.Minute;
+        // Minutes since year 1 are stored. Win subtracts them from the current count, so a start at
+        // 10:58 and a win at 11:01 log 3.
+        Minute = (int) (DateTime.Now.Ticks / TimeSpan.TicksPerMinute);
         // State is Prepare before the play screen is requested and preparation runs. Playing is
         // set later, in GameRoot_Prepare.
         State.Value = GameState.Prepare;
@@ -96,7 +96,7 @@ public class SampleGameRoot : BaseGameRoot
         Publish(new AnalyticLogEvent("game_scene_win_" + (LevelManager.Instance as StandardLevelRoot).LevelDatabaseController.GlobalLevel()));
         Publish(new AnalyticLogEvent("game_scene_win_star_number", "star_number", star));
         Publish(new AnalyticLogEvent("game_scene_win", "level_name", (LevelManager.Instance as StandardLevelRoot).LevelDatabaseController.GlobalLevel()));
-        Publish(new AnalyticLogEvent("game_scene_level_win_duration", "level_duration", DateTime.Now.Minute - Minute));
+        Publish(new AnalyticLogEvent("game_scene_level_win_duration", "level_duration", (int) (DateTime.Now.Ticks / TimeSpan.TicksPerMinute) - Minute));
 
     }
 }
