@@ -209,12 +209,15 @@ public class BackgroundBoard2D : MonoBehaviour
     public void Load()
     {
         // Rebuilds the boundary pool from the children already in the scene, so tiles saved with
-        // the scene get reused rather than duplicated.
-        BoundaryTiles = BoundaryTileParent.GetComponentsInChildren<BackgroundTile2D>().ToList();
-        BoundaryTiles.ForEach(x =>
+        // the scene get reused rather than duplicated. Without boundary tiles there is no parent.
+        if (InitBoundaryTile)
         {
-            x.gameObject.SetActive(false);
-        });
+            BoundaryTiles = BoundaryTileParent.GetComponentsInChildren<BackgroundTile2D>().ToList();
+            BoundaryTiles.ForEach(x =>
+            {
+                x.gameObject.SetActive(false);
+            });
+        }
         Clear();
     }
 
