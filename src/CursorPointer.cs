@@ -62,8 +62,8 @@ public class CursorPointer : MonoBehaviour
     }
 
     /// <summary>
-    /// Resets to the released state, hides the pointer and kills its tweens. The observable
-    /// returned by StartActions is not stored in _disposable, so that sequence is not stopped here.
+    /// Resets to the released state, hides the pointer, kills its tweens and stops the sequence
+    /// that StartActions last started.
     /// </summary>
     public void Stop()
     {
@@ -83,7 +83,7 @@ public class CursorPointer : MonoBehaviour
     {
         Stop();
         Pointer.gameObject.SetActive(true);
-        return Guide(steps, loop);
+        return Observable.Create<Unit>(observer => _disposable = Guide(steps, loop).Subscribe(observer));
     }
 
     private IObservable<Unit> Guide(List<MyPointerAction> steps, bool loop = false)

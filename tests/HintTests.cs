@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using UniRx;
+using UnityEngine;
 using Xunit;
 
 public class HintTests
@@ -22,6 +25,36 @@ public class HintTests
         Assert.Contains("label: TxtHint = 1", second);
         Assert.Equal(4, Board.Marked(second));
         Assert.Equal(1, (int) run.Prefs["HintCount"]);
+    }
+
+    [Fact]
+    public void ANewPointerRunOrAStopEndsTheLoopingRunBeforeIt()
+    {
+        Stage.Fresh();
+        var go = Stage.Obj("CursorPointer");
+        var cursor = go.AddComponent<CursorPointer>();
+        cursor.Pointer = new GameObject("Pointer").transform;
+        cursor.PointerRenderer = cursor.Pointer.gameObject.AddComponent<SpriteRenderer>();
+        cursor.OnMouseAnimators = new List<BaseRxAnimator>();
+        go.SetActive(true);
+        var walk = new List<MyPointerAction>
+        {
+            new MyPointerAction {Enum = PointerActionEnum.Appear, IsLocalPosition = true},
+            new MyPointerAction {Enum = PointerActionEnum.MoveTo, Position = new Vector3(4, 0, 0), Time = 1, IsLocalPosition = true}
+        };
+        var stay = new MyPointerAction {Enum = PointerActionEnum.Appear, Position = new Vector3(0, 3, 0), IsLocalPosition = true};
+
+        cursor.StartActions(walk, true).Subscribe();
+        Stage.Wait(0.5f);
+        cursor.StartActions(new List<MyPointerAction> {stay}).Subscribe();
+        Stage.Wait(1.5f);
+        Assert.True(cursor.Pointer.localPosition == new Vector3(0, 3, 0));
+
+        cursor.StartActions(walk, true).Subscribe();
+        Stage.Wait(0.5f);
+        cursor.Stop();
+        Stage.Wait(1.5f);
+        Assert.False(cursor.Pointer.gameObject.activeSelf);
     }
 
     [Fact]
