@@ -31,11 +31,7 @@ public class RxIdleAnimator : BaseRxAnimator
     [Header("Scale")]
     public bool Scale;
 
-    /// <summary>
-    /// ScaleTime carries the Fade condition, so it stays hidden in the inspector while only Scale
-    /// is ticked.
-    /// </summary>
-    [ConditionalField("Fade", null)]
+    [ConditionalField("Scale", null)]
     public float ScaleTime = 1f;
 
     [ConditionalField("Fade", null)]
@@ -76,7 +72,7 @@ public class RxIdleAnimator : BaseRxAnimator
 
     /// <summary>
     /// A negative value gives each effect its own period; zero or more switches to one shared
-    /// period that drives both scale and fade together.
+    /// period that drives every enabled effect together.
     /// </summary>
     public float IdleTime = -1f;
 
@@ -99,6 +95,8 @@ public class RxIdleAnimator : BaseRxAnimator
     private bool _stop;
 
     private IDisposable _dispose;
+
+    private IDisposable _loopDisposable;
 
     public override bool HasOut()
     {
@@ -205,16 +203,21 @@ public class RxIdleAnimator : BaseRxAnimator
     public override IEnumerator DoAnimate_In()
     {
         ResetAnimation();
-        // The loop runs as a detached subscription; the in-sequence finishes after one frame while
-        // the loop keeps going until _stop is set.
-        Observable.FromCoroutine(DoAnimate_Loop).Subscribe();
+        // The loop runs as a separate subscription; the in-sequence finishes after one frame while
+        // the loop keeps going until _stop is set or the next in-sequence disposes it.
+        if (_loopDisposable != null)
+        {
+            _loopDisposable.Dispose();
+        }
+
+        _loopDisposable = Observable.FromCoroutine(DoAnimate_Loop).Subscribe();
         yield return null;
     }
 
     public IEnumerator DoAnimate_Loop()
     {
-        // Reset runs before _stop is cleared, so a loop already running sees _stop and exits, and
-        // this one starts from the captured values.
+        // Reset runs before _stop is cleared, so this loop starts from the captured values; a loop
+        // already running was disposed by DoAnimate_In.
         ResetAnimation();
         _stop = false;
         CheckRegister();
@@ -308,36 +311,44 @@ public class RxIdleAnimator : BaseRxAnimator
             else
             {
                 time += Time.deltaTime;
-                // In shared mode, scale and fade snap to their end values and hold for
+                // In shared mode, the enabled scale and fade snap to their end values and hold for
                 // DelayBeforeOut before the next period starts.
                 if (time > IdleTime)
                 {
                     flipScale = !flipScale;
                     flipFade = !flipFade;
+                    flipRotate = !flipRotate;
                     // IdleTime 0 would reach this modulo with a zero divisor and make t4 NaN.
                     time %= IdleTime;
                     if (DelayBeforeOut > 0f)
                     {
-                        transform.localScale = Vector3.Lerp(ScaleFrom, ScaleTo, 1f);
-                        if (_canvasGroup != null)
+                        if (Scale)
                         {
-                            _canvasGroup.alpha = Mathf.Lerp(FadeFrom, FadeTo, 1f);
+                            transform.localScale = Vector3.Lerp(ScaleFrom, ScaleTo, 1f);
                         }
-                        else if (_image != null)
+
+                        if (Fade)
                         {
-                            _image.color = _image.color.Fade(Mathf.Lerp(FadeFrom, FadeTo, 1f));
-                        }
-                        else if (_spriteRenderer != null)
-                        {
-                            _spriteRenderer.color = _spriteRenderer.color.Fade(Mathf.Lerp(FadeFrom, FadeTo, 1f));
-                        }
-                        else if (_textMesh != null)
-                        {
-                            _textMesh.color =  _textMesh.color.Fade(Mathf.Lerp(FadeFrom, FadeTo, 1f));
-                        }
-                        else if (_text != null)
-                        {
-                            _text.color =  _text.color.Fade(Mathf.Lerp(FadeFrom, FadeTo, 1f));
+                            if (_canvasGroup != null)
+                            {
+                                _canvasGroup.alpha = Mathf.Lerp(FadeFrom, FadeTo, 1f);
+                            }
+                            else if (_image != null)
+                            {
+                                _image.color = _image.color.Fade(Mathf.Lerp(FadeFrom, FadeTo, 1f));
+                            }
+                            else if (_spriteRenderer != null)
+                            {
+                                _spriteRenderer.color = _spriteRenderer.color.Fade(Mathf.Lerp(FadeFrom, FadeTo, 1f));
+                            }
+                            else if (_textMesh != null)
+                            {
+                                _textMesh.color =  _textMesh.color.Fade(Mathf.Lerp(FadeFrom, FadeTo, 1f));
+                            }
+                            else if (_text != null)
+                            {
+                                _text.color =  _text.color.Fade(Mathf.Lerp(FadeFrom, FadeTo, 1f));
+                            }
                         }
 
                         yield return new WaitForSeconds(DelayBeforeOut);
@@ -351,26 +362,39 @@ public class RxIdleAnimator : BaseRxAnimator
                 tScale = ScaleCurve.Evaluate(tScale);
                 float tFade = ((FadeLoopType == AnimatorLoopType.PingPong && flipFade) ? (1f - t4) : t4);
                 tFade = FadeCurve.Evaluate(tFade);
-                transform.localScale = Vector3.Lerp(ScaleFrom, ScaleTo, tScale);
-                if (_canvasGroup != null)
+                if (Scale)
                 {
-                    _canvasGroup.alpha = Mathf.Lerp(FadeFrom, FadeTo, tFade);
+                    transform.localScale = Vector3.Lerp(ScaleFrom, ScaleTo, tScale);
                 }
-                else if (_image != null)
+
+                if (Fade)
                 {
-                    _image.color =  _image.color.Fade(Mathf.Lerp(FadeFrom, FadeTo, tFade));
+                    if (_canvasGroup != null)
+                    {
+                        _canvasGroup.alpha = Mathf.Lerp(FadeFrom, FadeTo, tFade);
+                    }
+                    else if (_image != null)
+                    {
+                        _image.color =  _image.color.Fade(Mathf.Lerp(FadeFrom, FadeTo, tFade));
+                    }
+                    else if (_spriteRenderer != null)
+                    {
+                        _spriteRenderer.color = _spriteRenderer.color.Fade(Mathf.Lerp(FadeFrom, FadeTo, tFade));
+                    }
+                    else if (_textMesh != null)
+                    {
+                        _textMesh.color =  _textMesh.color.Fade(Mathf.Lerp(FadeFrom, FadeTo, tFade));
+                    }
+                    else if (_text != null)
+                    {
+                        _text.color =  _text.color.Fade(Mathf.Lerp(FadeFrom, FadeTo, tFade));
+                    }
                 }
-                else if (_spriteRenderer != null)
+
+                if (Rotate)
                 {
-                    _spriteRenderer.color = _spriteRenderer.color.Fade(Mathf.Lerp(FadeFrom, FadeTo, tFade));
-                }
-                else if (_textMesh != null)
-                {
-                    _textMesh.color =  _textMesh.color.Fade(Mathf.Lerp(FadeFrom, FadeTo, tFade));
-                }
-                else if (_text != null)
-                {
-                    _text.color =  _text.color.Fade(Mathf.Lerp(FadeFrom, FadeTo, tFade));
+                    float tRotate = ((RotateLoopType == AnimatorLoopType.PingPong && flipRotate) ? (1f - t4) : t4);
+                    transform.localEulerAngles = Vector3.Lerp(RotateFrom, RotateTo, RotateCurve.Evaluate(tRotate));
                 }
             }
 
@@ -400,5 +424,14 @@ public class RxIdleAnimator : BaseRxAnimator
         ResetAnimation();
         Busy.Value = false;
         State = RxAnimatorState.Idle;
+    }
+
+    protected override void OnDestroy()
+    {
+        base.OnDestroy();
+        if (_loopDisposable != null)
+        {
+            _loopDisposable.Dispose();
+        }
     }
 }

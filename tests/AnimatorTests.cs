@@ -126,4 +126,35 @@ public class AnimatorTests
         Assert.False(resizeGo.activeSelf || resize.Busy.Value || idle.Busy.Value);
         Assert.True(idle.transform.localScale == Vector3.one);
     }
+
+    [Fact]
+    public void IdleAnimatorRunsOneLoopAtATimeAndOnlyItsEnabledEffects()
+    {
+        Stage.Fresh();
+        // A glow that grows from 1 to 2 each second, restarted while it runs.
+        var glow = Stage.Obj("Glow").AddComponent<RxIdleAnimator>();
+        glow.Scale = true;
+        glow.ScaleTo = new Vector3(2, 2, 2);
+        glow.DelayBeforeIn = 0.5f;
+        glow.gameObject.SetActive(true);
+        glow.Animator_In();
+        Stage.Wait(1f);
+        Assert.NotEqual(Vector3.one, glow.transform.localScale);
+        glow.Animator_In();
+        Stage.Wait(0.25f);
+        Assert.True(glow.transform.localScale == Vector3.one);
+
+        // A spinner on one shared period: it turns, and keeps its size and alpha.
+        var spinGo = Stage.Obj("Spinner");
+        var sprite = spinGo.AddComponent<SpriteRenderer>();
+        var spin = spinGo.AddComponent<RxIdleAnimator>();
+        spin.Rotate = true;
+        spin.IdleTime = 1f;
+        spinGo.SetActive(true);
+        spin.Animator_In();
+        Stage.Wait(0.5f);
+        Assert.True(spinGo.transform.localScale == Vector3.one);
+        Assert.Equal(1f, sprite.color.a);
+        Assert.InRange(spinGo.transform.localEulerAngles.z, 90f, 270f);
+    }
 }
