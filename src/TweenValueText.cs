@@ -123,10 +123,10 @@ public class TweenValueText : OnEventComponentBase
                 // 95 gives add = floor(95/30) = 3, interval = 31, and lastAdd = 95 - 93 = 2 on the
                 // final tick.
                 var neededTotalSteps = Mathf.CeilToInt(1000f / IntervalTime * MaxTimeTween);
-                var add = Mathf.FloorToInt((realTotalScore) * 1f / neededTotalSteps);
+                var add = Mathf.FloorToInt(Mathf.Abs(realTotalScore) * 1f / neededTotalSteps);
                 // Step size is at least 1, so small amounts count one by one and take longer than
-                // MaxTimeTween.
-                add = Mathf.Clamp(add, 1, add);
+                // MaxTimeTween; a negative total counts down.
+                add = Mathf.Clamp(add, 1, add) * (realTotalScore < 0 ? -1 : 1);
                 var interval = Mathf.FloorToInt((realTotalScore) * 1f / add);
 
                 var lastAdd = realTotalScore - add * interval;
@@ -139,6 +139,7 @@ public class TweenValueText : OnEventComponentBase
                     // ScoreSoundTime 0.2 that is ceil(1.6) = 2 sounds.
                     var totalTween = (IntervalTime / 1000f) * (interval + 1);
                     var totalSoundNeeded = Mathf.CeilToInt(totalTween / ScoreSoundTime);
+                    _soundDisposable?.Dispose();
                     _soundDisposable = Observable.Interval(TimeSpan.FromSeconds(ScoreSoundTime))
                         .Take(totalSoundNeeded).Subscribe(
                             l => { AudioManager.Instance.Play(ScoreSound); });
@@ -176,6 +177,7 @@ public class TweenValueText : OnEventComponentBase
                 {
                     var totalTween = (IntervalTime / 1000f) * (interval + 1);
                     var totalSoundNeeded = Mathf.CeilToInt(totalTween / ScoreSoundTime);
+                    _soundDisposable?.Dispose();
                     _soundDisposable = Observable.Interval(TimeSpan.FromSeconds(ScoreSoundTime))
                         .Take(totalSoundNeeded).Subscribe(
                             l => { AudioManager.Instance.Play(ScoreSound); });
@@ -185,8 +187,9 @@ public class TweenValueText : OnEventComponentBase
             if (@event.Action == TextChangeAction.DoTweenTo)
             {
                 _trueScore = @event.Value;
-                DOTween.To(() => _displayScoreProperty.Value, x => _displayScoreProperty.Value = x, @event.Value,
+                var tween = DOTween.To(() => _displayScoreProperty.Value, x => _displayScoreProperty.Value = x, @event.Value,
                     @event.Duration);
+                _scoreTweenDisposable = Disposable.Create(() => tween.Kill());
             }
 
             // Stop ends only the ticking sound; the number keeps counting.

@@ -116,6 +116,16 @@ public class BindingTests
         Stage.Wait(1f);
         Assert.Equal("0095", score.text);
         Assert.Equal(new[] {"now", "later"}, fired);
+
+        // A negative Add counts down; a Set stops a running DoTweenTo.
+        view.Publish(new TweenValueTextUpdate {Key = "Score", Action = TextChangeAction.Add, Value = -45});
+        Stage.Wait(1f);
+        Assert.Equal("0050", score.text);
+        view.Publish(new TweenValueTextUpdate {Key = "Score", Action = TextChangeAction.DoTweenTo, Value = 200, Duration = 1f});
+        Stage.Wait(0.2f);
+        view.Publish(new TweenValueTextUpdate {Key = "Score", Action = TextChangeAction.Set, Value = 7});
+        Stage.Wait(1f);
+        Assert.Equal("0007", score.text);
     }
 
     [Fact]
