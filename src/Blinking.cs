@@ -18,7 +18,8 @@ public class Blinking : MonoBehaviour
     private void Start()
     {
         var image = GetComponent<Image>();
-        var startAlpha = image.color;
+        var startAlpha = image.color.Fade(StartAlpha);
+        image.color = startAlpha;
         var endAlpha = image.color.Fade(FadeTo);
         // Loops of -1 run endlessly; the fade goes to FadeTo alpha, and the delay precedes the
         // first cycle.

@@ -172,7 +172,7 @@ public class RxAnimator : BaseRxAnimator
         // instead.
         if (MoveOut && !MoveIn)
         {
-            if (MoveInType == AnimatorMoveType.SpecificPosition)
+            if (MoveOutType == AnimatorMoveType.SpecificPosition)
             {
                 if (_rectTransform == null)
                     transform.localPosition = _startPos;
