@@ -27,10 +27,21 @@ public class TextBindingOnEventComponent : OnEventComponentBase
         base.Handler<T>(data);
         var prop = TypeOfEvent.GetField(PropertyName);
         var value = prop.GetValue(data);
+
+        // A short shows as an int.
+        if (value is short)
+        {
+            value = (int) (short) value;
+        }
         
         if (value is int)
         {
             _text.text = string.Format(DisplayFormat,(((int)value)+NumberAdd).ToString(ToStringFormat));
+        }
+
+        if (value is long)
+        {
+            _text.text = string.Format(DisplayFormat,(((long)value)+NumberAdd).ToString(ToStringFormat));
         }
 
         if (value is float)
@@ -67,6 +78,12 @@ public class TextBindingOnEventComponent : OnEventComponentBase
     public override bool Check()
     {
         var type = System.Type.GetType(GetType().Namespace +"."+EventName);
+
+        if (type == null)
+        {
+            Debug.LogError(EventName + " Not found");
+            return false;
+        }
 
         var field = type.GetField(PropertyName);
         

@@ -188,6 +188,11 @@ public class TextUpdateOnEventComponent : OnEventComponentBase
     /// </summary>
     private void SetText(object value)
     {
+        // A short shows as an int.
+        if (value is short)
+        {
+            value = (int) (short) value;
+        }
 
         if (_text != null)
         {
@@ -196,6 +201,11 @@ public class TextUpdateOnEventComponent : OnEventComponentBase
             if (value is int)
             {
                 _text.text = string.Format(DisplayFormat, (((int) value) + NumberAdd).ToString(ToStringFormat));
+            }
+
+            if (value is long)
+            {
+                _text.text = string.Format(DisplayFormat, (((long) value) + NumberAdd).ToString(ToStringFormat));
             }
 
             if (value is float)
@@ -230,6 +240,11 @@ public class TextUpdateOnEventComponent : OnEventComponentBase
             if (value is int)
             {
                 _textMesh.text = string.Format(DisplayFormat, (((int) value) + NumberAdd).ToString(ToStringFormat));
+            }
+
+            if (value is long)
+            {
+                _textMesh.text = string.Format(DisplayFormat, (((long) value) + NumberAdd).ToString(ToStringFormat));
             }
 
             if (value is float)

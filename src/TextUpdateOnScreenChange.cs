@@ -165,16 +165,27 @@ public class TextUpdateOnScreenChange : OnEventComponentBase
     }
 
     /// <summary>
-    /// Only int, float, double, decimal and string are written; any other type, including long and
-    /// null, leaves the text unchanged.
+    /// Only int, long, short, float, double, decimal and string are written; any other type,
+    /// including null, leaves the text unchanged.
     /// </summary>
     private void SetText(object value)
     {
+        // A short shows as an int.
+        if (value is short)
+        {
+            value = (int) (short) value;
+        }
+
         if (_text != null)
         {
             if (value is int)
             {
                 _text.text = string.Format(DisplayFormat, ((int) value + NumberAdd).ToString(ToStringFormat));
+            }
+
+            if (value is long)
+            {
+                _text.text = string.Format(DisplayFormat, ((long) value + NumberAdd).ToString(ToStringFormat));
             }
 
             if (value is float)
@@ -208,6 +219,11 @@ public class TextUpdateOnScreenChange : OnEventComponentBase
             if (value is int)
             {
                 _textMesh.text = string.Format(DisplayFormat, ((int) value + NumberAdd).ToString(ToStringFormat));
+            }
+
+            if (value is long)
+            {
+                _textMesh.text = string.Format(DisplayFormat, ((long) value + NumberAdd).ToString(ToStringFormat));
             }
 
             if (value is float)

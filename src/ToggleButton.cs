@@ -17,6 +17,8 @@ public class ToggleButton : MonoBehaviour
     public MyEnumCondition Conditon;
     public double ConditionValue = 0;
 
+    private IDisposable _disposable;
+
     protected void Start()
     {
         DoBind();
@@ -61,14 +63,14 @@ public class ToggleButton : MonoBehaviour
             {
                 if (Conditon == MyEnumCondition.True)
                 {
-                    (prop as BoolReactiveProperty).Subscribe(value =>
+                    _disposable = (prop as BoolReactiveProperty).Subscribe(value =>
                     {
                         Trigger(value);
                     });
                 }
                 else if (Conditon == MyEnumCondition.False)
                 {
-                    (prop as BoolReactiveProperty).Subscribe(value =>
+                    _disposable = (prop as BoolReactiveProperty).Subscribe(value =>
                     {
                         Trigger(!value);
                     });
@@ -83,21 +85,21 @@ public class ToggleButton : MonoBehaviour
             {
                 if (Conditon == MyEnumCondition.Greater)
                 {
-                    (prop as IntReactiveProperty).Subscribe(value =>
+                    _disposable = (prop as IntReactiveProperty).Subscribe(value =>
                     {
                         Trigger(value > ConditionValue);
                     });
                 }
                 else if (Conditon == MyEnumCondition.GreaterOrEqual)
                 {
-                    (prop as IntReactiveProperty).Subscribe(value =>
+                    _disposable = (prop as IntReactiveProperty).Subscribe(value =>
                     {
                         Trigger(value >= ConditionValue);
                     });
                 }
                 else if (Conditon == MyEnumCondition.Equal)
                 {
-                    (prop as IntReactiveProperty).Subscribe(value =>
+                    _disposable = (prop as IntReactiveProperty).Subscribe(value =>
                     {
                         // Int values are compared to a double, so this is an exact-equality test;
                         // ConditionValue 2.5 never matches.
@@ -106,14 +108,14 @@ public class ToggleButton : MonoBehaviour
                 }
                 else if (Conditon == MyEnumCondition.LessOrEqual)
                 {
-                    (prop as IntReactiveProperty).Subscribe(value =>
+                    _disposable = (prop as IntReactiveProperty).Subscribe(value =>
                     {
                         Trigger(value <= ConditionValue);
                     });
                 }
                 else if (Conditon == MyEnumCondition.Less)
                 {
-                    (prop as IntReactiveProperty).Subscribe(value =>
+                    _disposable = (prop as IntReactiveProperty).Subscribe(value =>
                     {
                         Trigger(value < ConditionValue);
                     });
@@ -126,6 +128,14 @@ public class ToggleButton : MonoBehaviour
         }
     }
     
+    private void OnDestroy()
+    {
+        if (_disposable != null)
+        {
+            _disposable.Dispose();
+        }
+    }
+
     /// <summary>
     /// Subclasses override this; the base does nothing.
     /// </summary>

@@ -13,6 +13,17 @@ public class BindingTests
         public IntReactiveProperty Level = new IntReactiveProperty();
         public FloatReactiveProperty Progress = new FloatReactiveProperty();
         public BoolReactiveProperty Daily = new BoolReactiveProperty();
+        public LongReactiveProperty Best = new LongReactiveProperty();
+    }
+
+    public class DailyButton : ToggleButton
+    {
+        public List<bool> Triggered = new List<bool>();
+
+        protected override void Trigger(bool isOn)
+        {
+            Triggered.Add(isOn);
+        }
     }
 
     static T Add<T>(GameObject go, Action<T> set) where T : Component
@@ -54,9 +65,10 @@ public class BindingTests
             };
             x.Triggers = new List<BaseToggleBindingAction> {daily, pack};
         });
+        var button = Add<DailyButton>(Stage.Obj("BtnDaily", true), x => { x.View = view; x.PropertyName = "Daily"; x.Conditon = MyEnumCondition.True; });
         var colors = Add<IndexBindingColorChange>(bar.gameObject, x => { x.Colors = new[] {Color.red, Color.green}; x.TargetImages = new[] {bar}; });
         Add<ViewPropertyIndexBinding>(bar.gameObject, x => { x.View = view; x.PropertyName = "Level"; x.Triggers = new List<BaseIndexBindingAction> {colors}; });
-        foreach (var go in new[] {level.gameObject, progress.gameObject, bar.gameObject, header, daily.gameObject, pack.gameObject})
+        foreach (var go in new[] {level.gameObject, progress.gameObject, bar.gameObject, header, daily.gameObject, pack.gameObject, button.gameObject})
         {
             go.SetActive(true);
         }
@@ -78,6 +90,12 @@ public class BindingTests
         view.Level.Value = 1;
         Assert.True(!daily.gameObject.activeSelf && pack.gameObject.activeSelf);
         Assert.Equal(Color.green, bar.color);
+
+        // A destroyed binding no longer follows the view.
+        UnityEngine.Object.Destroy(button);
+        Stage.Wait(0.05f);
+        view.Daily.Value = false;
+        Assert.Equal(new[] {false, true}, button.Triggered);
     }
 
     [Fact]
@@ -86,11 +104,18 @@ public class BindingTests
         Stage.Fresh();
         var view = new GameObject("View").AddComponent<ScoreView>();
         view.Level.Value = 7;
+        view.Best.Value = 12345678901;
         var fired = new List<string>();
+        // An unknown event name is only logged; the components after it still get their events.
+        Add<TextBindingOnEventComponent>(Label("TxtWon").gameObject, x => { x.EventName = "GameWon"; x.PropertyName = "Stars"; });
         var stars = Label("TxtStars");
         Add<TextUpdateOnEventComponent>(stars.gameObject, x => { x.EventName = "GameWinResult"; x.UpdateFrom = UpdateFrom.EventProperty; x.PropertyName = "Stars"; x.DisplayFormat = "Stars: {0}"; });
         var best = Label("TxtBest");
         Add<TextUpdateOnEventComponent>(best.gameObject, x => { x.EventName = "GameWinResult"; x.UpdateFrom = UpdateFrom.ViewProperty; x.View = view; x.PropertyName = "Level"; x.UpdateOnStart = true; });
+        var record = Label("TxtRecord");
+        Add<TextUpdateOnEventComponent>(record.gameObject, x => { x.EventName = "GameWinResult"; x.UpdateFrom = UpdateFrom.ViewProperty; x.View = view; x.PropertyName = "Best"; x.UpdateOnStart = true; });
+        var screenRecord = Label("TxtScreenRecord");
+        Add<TextUpdateOnScreenChange>(screenRecord.gameObject, x => { x.EventName = "GameWinResult"; x.UpdateFrom = UpdateFrom.ViewProperty; x.View = view; x.PropertyName = "Best"; x.UpdateOnStart = true; x.DisplayFormat = "Best {0}"; });
         var screen = Label("TxtScreen");
         Add<TextUpdateOnScreenChange>(screen.gameObject, x => { x.EventName = "ScreenTransitionProgressStatus"; x.UpdateFrom = UpdateFrom.EventProperty; x.PropertyName = "ScreenType.Name"; });
         var level = Label("TxtLevelId");
@@ -103,6 +128,8 @@ public class BindingTests
         // The manager subscribes them all, those on objects still switched off too.
         new GameObject("OnEventActiveManager").AddComponent<OnEventActiveManager>();
         Assert.Equal("7", best.text);
+        Assert.Equal("12345678901", record.text);
+        Assert.Equal("Best 12345678901", screenRecord.text);
 
         view.Publish(new GameWinResult {LevelId = 4, Stars = 2});
         view.Publish(new ScreenTransitionProgressStatus(typeof(MenuScreen), ScreenStatus.StartLoad));
