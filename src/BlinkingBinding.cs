@@ -19,6 +19,7 @@ public class BlinkingBinding : MonoBehaviour
     private SpriteRenderer _spriteRenderer;
     private Text _text;
     private TMPro.TextMeshProUGUI _textMesh;
+    private System.IDisposable _disposable;
 
     void Start()
     {
@@ -51,7 +52,7 @@ public class BlinkingBinding : MonoBehaviour
             return null;
         }
 
-        if (member.FieldType.IsAssignableFrom(typeof(ReactiveProperty<>)))
+        if (member.FieldType.GetInterface(typeof(IReadOnlyReactiveProperty<>).FullName) == null)
         {
             Debug.LogError("Error : " + PropertyName + " is not a Property", gameObject);
             return null;
@@ -67,7 +68,7 @@ public class BlinkingBinding : MonoBehaviour
         {
             if (member is FloatReactiveProperty)
             {
-                (member as FloatReactiveProperty).Subscribe(value =>
+                _disposable = (member as FloatReactiveProperty).Subscribe(value =>
                 {
                     // The value is treated as time in a cycle of length Interval. With Interval 2,
                     // value 0.5 is halfway down, so alpha is the midpoint between 1 and MinAlpha.
@@ -103,6 +104,14 @@ public class BlinkingBinding : MonoBehaviour
             {
                 Debug.LogError("Not Supported yet");
             }
+        }
+    }
+
+    private void OnDestroy()
+    {
+        if (_disposable != null)
+        {
+            _disposable.Dispose();
         }
     }
 }

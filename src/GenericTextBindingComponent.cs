@@ -26,6 +26,7 @@ public class GenericTextBindingComponent : MonoBehaviour {
 
 	private Text _text;
 	private TextMeshProUGUI _textMesh;
+	private System.IDisposable _disposable;
 	// Use this for initialization
 	protected void Start () {
 		// Either text component may be absent; SetText writes to whichever ones exist, so both can
@@ -52,7 +53,7 @@ public class GenericTextBindingComponent : MonoBehaviour {
 			return null;
 		}
 
-		if (field.FieldType.IsAssignableFrom(typeof(ReactiveProperty<>)))
+		if (field.FieldType.GetInterface(typeof(IReadOnlyReactiveProperty<>).FullName) == null)
 		{
 			Debug.LogError ("Error : " + PropertyName + " is not a Property", this.gameObject);
 			return null;
@@ -81,7 +82,7 @@ public class GenericTextBindingComponent : MonoBehaviour {
 			// only logs.
 			if (reactiveProperty is IntReactiveProperty)
 			{
-				(reactiveProperty as IntReactiveProperty).Subscribe(value =>
+				_disposable = (reactiveProperty as IntReactiveProperty).Subscribe(value =>
 				{
 					// ToStringFormat applies to the number before DisplayFormat wraps it, e.g.
 					// value 5, NumberAdd 1, "D3" and "Lv {0}" give "Lv 006".
@@ -90,7 +91,7 @@ public class GenericTextBindingComponent : MonoBehaviour {
 			}
 			else if (reactiveProperty is FloatReactiveProperty)
 			{
-				(reactiveProperty as FloatReactiveProperty).Subscribe(value =>
+				_disposable = (reactiveProperty as FloatReactiveProperty).Subscribe(value =>
 				{
 					// The float sum keeps its fraction, so NumberAdd 1 on 2.5 shows 3.5 under the
 					// default format.
@@ -99,7 +100,7 @@ public class GenericTextBindingComponent : MonoBehaviour {
 			}
 			else if (reactiveProperty is StringReactiveProperty)
 			{
-				(reactiveProperty as StringReactiveProperty).Subscribe(value =>
+				_disposable = (reactiveProperty as StringReactiveProperty).Subscribe(value =>
 				{
 					SetText(string.Format(DisplayFormat, value));
 				});
@@ -111,6 +112,14 @@ public class GenericTextBindingComponent : MonoBehaviour {
 		}
 	}
 	
+	private void OnDestroy()
+	{
+		if (_disposable != null)
+		{
+			_disposable.Dispose();
+		}
+	}
+
 	private void SetText(string text)
 	{
 		if (_text != null)

@@ -13,6 +13,7 @@ public class ImageFillBinding : MonoBehaviour
     public FenraroView View;
     public string PropertyName;
     private Image _image;
+    private System.IDisposable _disposable;
 
     /// <summary>
     /// Fetched lazily, so the getter works even if it is called before Start.
@@ -50,7 +51,7 @@ public class ImageFillBinding : MonoBehaviour
             return null;
         }
 
-        if (member.FieldType.IsAssignableFrom(typeof(ReactiveProperty<>)))
+        if (member.FieldType.GetInterface(typeof(IReadOnlyReactiveProperty<>).FullName) == null)
         {
             Debug.LogError("Error : " + PropertyName + " is not a Property", gameObject);
             return null;
@@ -66,7 +67,7 @@ public class ImageFillBinding : MonoBehaviour
         {
             if (member is FloatReactiveProperty)
             {
-                (member as FloatReactiveProperty).Subscribe(value =>
+                _disposable = (member as FloatReactiveProperty).Subscribe(value =>
                 {
                     Img.fillAmount = value;
                 });
@@ -75,6 +76,14 @@ public class ImageFillBinding : MonoBehaviour
             {
                 Debug.LogError("Not Supported yet");
             }
+        }
+    }
+
+    private void OnDestroy()
+    {
+        if (_disposable != null)
+        {
+            _disposable.Dispose();
         }
     }
 }

@@ -15,6 +15,7 @@ public class ImageResizeBinding : MonoBehaviour
     public float FullWidth;
     private Image _image;
     private float progressBarHeight;
+    private System.IDisposable _disposable;
 
     public Image Img
     {
@@ -57,7 +58,7 @@ public class ImageResizeBinding : MonoBehaviour
             return null;
         }
 
-        if (member.FieldType.IsAssignableFrom(typeof(ReactiveProperty<>)))
+        if (member.FieldType.GetInterface(typeof(IReadOnlyReactiveProperty<>).FullName) == null)
         {
             Debug.LogError("Error : " + PropertyName + " is not a Property", gameObject);
             return null;
@@ -73,7 +74,7 @@ public class ImageResizeBinding : MonoBehaviour
         {
             if (member is FloatReactiveProperty)
             {
-                (member as FloatReactiveProperty).Subscribe(value =>
+                _disposable = (member as FloatReactiveProperty).Subscribe(value =>
                 {
                     // Lerp clamps the value to the 0 to 1 range, so a value of 1.5 still gives
                     // FullWidth.
@@ -84,6 +85,14 @@ public class ImageResizeBinding : MonoBehaviour
             {
                 Debug.LogError("Not Supported yet");
             }
+        }
+    }
+
+    private void OnDestroy()
+    {
+        if (_disposable != null)
+        {
+            _disposable.Dispose();
         }
     }
 }

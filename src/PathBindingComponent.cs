@@ -15,6 +15,7 @@ public class PathBindingComponent : MonoBehaviour
     public Transform MoveTransform;
     public FenraroView View;
     public string PropertyName;
+    private System.IDisposable _disposable;
 
     void Start()
     {
@@ -43,7 +44,7 @@ public class PathBindingComponent : MonoBehaviour
             return null;
         }
 
-        if (member.FieldType.IsAssignableFrom(typeof(ReactiveProperty<>)))
+        if (member.FieldType.GetInterface(typeof(IReadOnlyReactiveProperty<>).FullName) == null)
         {
             Debug.LogError("Error : " + PropertyName + " is not a Property", gameObject);
             return null;
@@ -59,7 +60,7 @@ public class PathBindingComponent : MonoBehaviour
         {
             if (member is FloatReactiveProperty)
             {
-                (member as FloatReactiveProperty).Subscribe(value =>
+                _disposable = (member as FloatReactiveProperty).Subscribe(value =>
                 {
                     MoveTransform.position = _reparamaterized.GetPos(value);
                 });
@@ -68,6 +69,14 @@ public class PathBindingComponent : MonoBehaviour
             {
                 Debug.LogError("Not Supported yet");
             }
+        }
+    }
+
+    private void OnDestroy()
+    {
+        if (_disposable != null)
+        {
+            _disposable.Dispose();
         }
     }
 }

@@ -363,11 +363,9 @@ public class TextUpdateOnEventComponent : OnEventComponentBase
                 {
                     if (UpdateFrom == UpdateFrom.EventProperty)
                     {
-                        // GetMember(...)[0] throws on an empty result instead of returning null,
-                        // so the null branch below does not catch missing names.
                         var parent = i == 0 ? _propertyInfo : _subPropertyInfos[i-1];
 
-                        var info = ReflectionsUtils.GetUnderlyingType(parent).GetMember(SubPropertyNames[i])[0];
+                        var info = ReflectionsUtils.GetUnderlyingType(parent).GetMember(SubPropertyNames[i]).FirstOrDefault();
                         if (info != null)
                         {
                             _subPropertyInfos.Add(info);
@@ -375,6 +373,7 @@ public class TextUpdateOnEventComponent : OnEventComponentBase
                         else
                         {
                             Debug.LogError(SubPropertyNames[i]+" not found in "+parent.Name+"("+ReflectionsUtils.GetUnderlyingType(parent)+")",gameObject);
+                            return false;
                         }
                     }
                 
@@ -382,7 +381,7 @@ public class TextUpdateOnEventComponent : OnEventComponentBase
                     {
                         var parent = i == 0 ? _propertyInfo : _subPropertyInfos[i-1];
 
-                        var info = ReflectionsUtils.GetUnderlyingType(parent).GetMember(SubPropertyNames[i])[0];
+                        var info = ReflectionsUtils.GetUnderlyingType(parent).GetMember(SubPropertyNames[i]).FirstOrDefault();
                         if (info != null)
                         {
                             _subPropertyInfos.Add(info);
@@ -390,6 +389,7 @@ public class TextUpdateOnEventComponent : OnEventComponentBase
                         else
                         {
                             Debug.LogError(SubPropertyNames[i]+" not found in "+parent.Name+"("+ReflectionsUtils.GetUnderlyingType(parent)+")",gameObject);
+                            return false;
                         }
                     }
                 }

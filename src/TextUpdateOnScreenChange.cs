@@ -267,7 +267,7 @@ public class TextUpdateOnScreenChange : OnEventComponentBase
 
         // The event type is looked up in this component's namespace, so EventName must be a bare
         // class name from that namespace.
-        var type = Type.GetType(GetType().Namespace + "." + EventName, true);
+        var type = Type.GetType(GetType().Namespace + "." + EventName);
         if (type == null)
         {
             Debug.LogError(EventName + " Not found", gameObject);
@@ -346,7 +346,7 @@ public class TextUpdateOnScreenChange : OnEventComponentBase
                         // The first step starts from the top level member; each later step starts
                         // from the member found just before it.
                         var prevElement = i == 0 ? _propertyInfo : _subPropertyInfos[i - 1];
-                        var nextElement = prevElement.GetUnderlyingType().GetMember(SubPropertyNames[i])[0];
+                        var nextElement = prevElement.GetUnderlyingType().GetMember(SubPropertyNames[i]).FirstOrDefault();
                         if (nextElement != null)
                         {
                             _subPropertyInfos.Add(nextElement);
@@ -356,13 +356,14 @@ public class TextUpdateOnScreenChange : OnEventComponentBase
                             Debug.LogError(
                                 SubPropertyNames[i] + " not found in " + prevElement.Name + "(" +
                                 prevElement.GetUnderlyingType() + ")", gameObject);
+                            return false;
                         }
                     }
 
                     if (UpdateFrom == UpdateFrom.ViewProperty)
                     {
                         var prevElement = i == 0 ? _propertyInfo : _subPropertyInfos[i - 1];
-                        var nextElement = prevElement.GetUnderlyingType().GetMember(SubPropertyNames[i])[0];
+                        var nextElement = prevElement.GetUnderlyingType().GetMember(SubPropertyNames[i]).FirstOrDefault();
                         if (nextElement != null)
                         {
                             _subPropertyInfos.Add(nextElement);
@@ -372,6 +373,7 @@ public class TextUpdateOnScreenChange : OnEventComponentBase
                             Debug.LogError(
                                 SubPropertyNames[i] + " not found in " + prevElement.Name + "(" +
                                 prevElement.GetUnderlyingType() + ")", gameObject);
+                            return false;
                         }
                     }
                 }

@@ -41,7 +41,7 @@ public class ToggleButton : MonoBehaviour
             return null;
         }
 
-        if (info.FieldType.IsAssignableFrom(typeof(ReactiveProperty<>)))
+        if (info.FieldType.GetInterface(typeof(IReadOnlyReactiveProperty<>).FullName) == null)
         {
             Debug.LogError("Error : " + PropertyName + " is not a Property", gameObject);
             return null;            

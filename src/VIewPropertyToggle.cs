@@ -35,7 +35,7 @@ public class ViewPropertyToggle
 			return null;
 		}
 
-		if (field.FieldType.IsAssignableFrom(typeof(ReactiveProperty<>)))
+		if (field.FieldType.GetInterface(typeof(IReadOnlyReactiveProperty<>).FullName) == null)
 		{
 			return null;
 		}
@@ -123,8 +123,7 @@ public class ViewPropertyToggle
 		}
 		else
 		{
-			// If View is null this message itself throws, since View.gameObject is read.
-			Debug.LogError("Not found " + PropertyName + " in " + View.gameObject, View.gameObject);
+			Debug.LogError("Not found " + PropertyName + " in " + View, View);
 		}
 	}
 

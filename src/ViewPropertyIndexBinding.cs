@@ -10,6 +10,7 @@ public class ViewPropertyIndexBinding : BaseIndexBinding
 {
     public FenraroView View;
     public string PropertyName;
+    private System.IDisposable _disposable;
 
     protected override void Awake()
     {
@@ -39,7 +40,7 @@ public class ViewPropertyIndexBinding : BaseIndexBinding
             return null;
         }
 
-        if (member.FieldType.IsAssignableFrom(typeof(ReactiveProperty<>)))
+        if (member.FieldType.GetInterface(typeof(IReadOnlyReactiveProperty<>).FullName) == null)
         {
             Debug.LogError("Error : " + PropertyName + " is not a Property", gameObject);
             return null;
@@ -56,12 +57,21 @@ public class ViewPropertyIndexBinding : BaseIndexBinding
             // Only IntReactiveProperty is accepted because OnChanged takes an int index.
             if (member is IntReactiveProperty)
             {
-                (member as IntReactiveProperty).Subscribe(OnChanged);
+                _disposable = (member as IntReactiveProperty).Subscribe(OnChanged);
             }
             else
             {
                 Debug.LogError("Property is not type of Int");
             }
         }
+    }
+
+    protected override void OnDestroy()
+    {
+        if (_disposable != null)
+        {
+            _disposable.Dispose();
+        }
+        base.OnDestroy();
     }
 }
