@@ -188,6 +188,11 @@ public class TextUpdateOnEventComponent : OnEventComponentBase
     /// </summary>
     private void SetText(object value)
     {
+        // A short shows as an int.
+        if (value is short)
+        {
+            value = (int) (short) value;
+        }
 
         if (_text != null)
         {
@@ -196,6 +201,11 @@ public class TextUpdateOnEventComponent : OnEventComponentBase
             if (value is int)
             {
                 _text.text = string.Format(DisplayFormat, (((int) value) + NumberAdd).ToString(ToStringFormat));
+            }
+
+            if (value is long)
+            {
+                _text.text = string.Format(DisplayFormat, (((long) value) + NumberAdd).ToString(ToStringFormat));
             }
 
             if (value is float)
@@ -230,6 +240,11 @@ public class TextUpdateOnEventComponent : OnEventComponentBase
             if (value is int)
             {
                 _textMesh.text = string.Format(DisplayFormat, (((int) value) + NumberAdd).ToString(ToStringFormat));
+            }
+
+            if (value is long)
+            {
+                _textMesh.text = string.Format(DisplayFormat, (((long) value) + NumberAdd).ToString(ToStringFormat));
             }
 
             if (value is float)
@@ -348,11 +363,9 @@ public class TextUpdateOnEventComponent : OnEventComponentBase
                 {
                     if (UpdateFrom == UpdateFrom.EventProperty)
                     {
-                        // GetMember(...)[0] throws on an empty result instead of returning null,
-                        // so the null branch below does not catch missing names.
                         var parent = i == 0 ? _propertyInfo : _subPropertyInfos[i-1];
 
-                        var info = ReflectionsUtils.GetUnderlyingType(parent).GetMember(SubPropertyNames[i])[0];
+                        var info = ReflectionsUtils.GetUnderlyingType(parent).GetMember(SubPropertyNames[i]).FirstOrDefault();
                         if (info != null)
                         {
                             _subPropertyInfos.Add(info);
@@ -360,6 +373,7 @@ public class TextUpdateOnEventComponent : OnEventComponentBase
                         else
                         {
                             Debug.LogError(SubPropertyNames[i]+" not found in "+parent.Name+"("+ReflectionsUtils.GetUnderlyingType(parent)+")",gameObject);
+                            return false;
                         }
                     }
                 
@@ -367,7 +381,7 @@ public class TextUpdateOnEventComponent : OnEventComponentBase
                     {
                         var parent = i == 0 ? _propertyInfo : _subPropertyInfos[i-1];
 
-                        var info = ReflectionsUtils.GetUnderlyingType(parent).GetMember(SubPropertyNames[i])[0];
+                        var info = ReflectionsUtils.GetUnderlyingType(parent).GetMember(SubPropertyNames[i]).FirstOrDefault();
                         if (info != null)
                         {
                             _subPropertyInfos.Add(info);
@@ -375,6 +389,7 @@ public class TextUpdateOnEventComponent : OnEventComponentBase
                         else
                         {
                             Debug.LogError(SubPropertyNames[i]+" not found in "+parent.Name+"("+ReflectionsUtils.GetUnderlyingType(parent)+")",gameObject);
+                            return false;
                         }
                     }
                 }

@@ -165,16 +165,27 @@ public class TextUpdateOnScreenChange : OnEventComponentBase
     }
 
     /// <summary>
-    /// Only int, float, double, decimal and string are written; any other type, including long and
-    /// null, leaves the text unchanged.
+    /// Only int, long, short, float, double, decimal and string are written; any other type,
+    /// including null, leaves the text unchanged.
     /// </summary>
     private void SetText(object value)
     {
+        // A short shows as an int.
+        if (value is short)
+        {
+            value = (int) (short) value;
+        }
+
         if (_text != null)
         {
             if (value is int)
             {
                 _text.text = string.Format(DisplayFormat, ((int) value + NumberAdd).ToString(ToStringFormat));
+            }
+
+            if (value is long)
+            {
+                _text.text = string.Format(DisplayFormat, ((long) value + NumberAdd).ToString(ToStringFormat));
             }
 
             if (value is float)
@@ -208,6 +219,11 @@ public class TextUpdateOnScreenChange : OnEventComponentBase
             if (value is int)
             {
                 _textMesh.text = string.Format(DisplayFormat, ((int) value + NumberAdd).ToString(ToStringFormat));
+            }
+
+            if (value is long)
+            {
+                _textMesh.text = string.Format(DisplayFormat, ((long) value + NumberAdd).ToString(ToStringFormat));
             }
 
             if (value is float)
@@ -251,7 +267,7 @@ public class TextUpdateOnScreenChange : OnEventComponentBase
 
         // The event type is looked up in this component's namespace, so EventName must be a bare
         // class name from that namespace.
-        var type = Type.GetType(GetType().Namespace + "." + EventName, true);
+        var type = Type.GetType(GetType().Namespace + "." + EventName);
         if (type == null)
         {
             Debug.LogError(EventName + " Not found", gameObject);
@@ -330,7 +346,7 @@ public class TextUpdateOnScreenChange : OnEventComponentBase
                         // The first step starts from the top level member; each later step starts
                         // from the member found just before it.
                         var prevElement = i == 0 ? _propertyInfo : _subPropertyInfos[i - 1];
-                        var nextElement = prevElement.GetUnderlyingType().GetMember(SubPropertyNames[i])[0];
+                        var nextElement = prevElement.GetUnderlyingType().GetMember(SubPropertyNames[i]).FirstOrDefault();
                         if (nextElement != null)
                         {
                             _subPropertyInfos.Add(nextElement);
@@ -340,13 +356,14 @@ public class TextUpdateOnScreenChange : OnEventComponentBase
                             Debug.LogError(
                                 SubPropertyNames[i] + " not found in " + prevElement.Name + "(" +
                                 prevElement.GetUnderlyingType() + ")", gameObject);
+                            return false;
                         }
                     }
 
                     if (UpdateFrom == UpdateFrom.ViewProperty)
                     {
                         var prevElement = i == 0 ? _propertyInfo : _subPropertyInfos[i - 1];
-                        var nextElement = prevElement.GetUnderlyingType().GetMember(SubPropertyNames[i])[0];
+                        var nextElement = prevElement.GetUnderlyingType().GetMember(SubPropertyNames[i]).FirstOrDefault();
                         if (nextElement != null)
                         {
                             _subPropertyInfos.Add(nextElement);
@@ -356,6 +373,7 @@ public class TextUpdateOnScreenChange : OnEventComponentBase
                             Debug.LogError(
                                 SubPropertyNames[i] + " not found in " + prevElement.Name + "(" +
                                 prevElement.GetUnderlyingType() + ")", gameObject);
+                            return false;
                         }
                     }
                 }
