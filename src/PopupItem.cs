@@ -32,7 +32,7 @@ public class PopupItem : FenraroComponent
 
     /// <summary>
     /// Built once on first use. Init runs first so _animator is set even before Awake. The list
-    /// holds _animator first, then the non-null Anims.
+    /// holds _animator first (when the popup has one), then the non-null Anims.
     /// </summary>
     protected List<BaseRxAnimator> Animators
     {
@@ -42,7 +42,10 @@ public class PopupItem : FenraroComponent
             {
                 _animators = new List<BaseRxAnimator>();
                 Init();
-                _animators.Add(_animator);
+                if (_animator != null)
+                {
+                    _animators.Add(_animator);
+                }
                 _animators.AddRange(Anims.Where(x => x != null).ToList());
             }
             return _animators;

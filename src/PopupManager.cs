@@ -157,11 +157,15 @@ public class PopupManager : FenraroView
 
     /// <summary>
     /// None closes the current popup. If one is open, it animates out and the new one animates in
-    /// afterwards. Both calls happen when the chain is built, so CurrentPopup already names the new
-    /// popup.
+    /// afterwards. Both calls happen when the chain is built (after the delay, if any), so
+    /// CurrentPopup then already names the new popup.
     /// </summary>
     IObservable<Unit> ShowPopupAsObservable(PopupEnum popupEnum, float delay = 0)
     {
+        if (delay > 0)
+        {
+            return RxExtensions.Wait(delay).SelectMany(_ => ShowPopupAsObservable(popupEnum));
+        }
         Disposables.Clear();
         if (popupEnum == PopupEnum.None)
         {
@@ -230,7 +234,9 @@ public class PopupManager : FenraroView
             _disposable.Dispose();
         }
 
-        _disposable = ShowPopupAsObservable(popupEnum, data).Subscribe();
+        _disposable = data != null && data.Delay > 0
+            ? RxExtensions.Wait(data.Delay).SelectMany(_ => ShowPopupAsObservable(popupEnum, data)).Subscribe()
+            : ShowPopupAsObservable(popupEnum, data).Subscribe();
     }
 
     /// <summary>

@@ -103,6 +103,8 @@ public class ScreenManager : FenraroView
                 Debug.Log(x.GetType());
             });
             Debug.LogError($"{data.RequestScreenType} Not found {SubScreens.Count}");
+            Busy.Value = false;
+            return;
         }
 
         // LastScreenType is set to the target before the transition finishes, so the next request

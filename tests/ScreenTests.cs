@@ -1,5 +1,7 @@
 using System.Linq;
 using System.Text.RegularExpressions;
+using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class ScreenTests
@@ -16,6 +18,55 @@ public class ScreenTests
         Assert.Contains("click BtnBack: nothing happened (input is off", output);
         var screens = Regex.Matches(output, @"^screen: (\w+)", RegexOptions.Multiline).Select(m => m.Groups[1].Value);
         Assert.Equal(new[] {"LevelSelectScreen", "CategorySelectScreen", "MenuScreen", "PlayScreen"}, screens);
+
+        // A request for a screen the manager does not hold leaves the shown one, free and with input on.
+        ScreenManager.Instance.Publish(new RequestScreenCommand(typeof(IntroScreen)));
+        Stage.Wait(2);
+        Assert.True(!ScreenManager.Instance.Busy.Value && ScreenManager.Instance.EventSystem.enabled);
+        Assert.Equal(typeof(PlayScreen), ScreenManager.Instance.CurrentScreenType.Value);
+    }
+
+    [Fact]
+    public void APopupAnimatedOnlyByItsAnimsShowsAfterTheDelayItIsGiven()
+    {
+        Stage.Fresh();
+        var managerGo = Stage.Obj("PopupManager");
+        var manager = managerGo.AddComponent<PopupManager>();
+        manager.PopupUI = new GameObject("PopupUI");
+        manager.UIBlock = new GameObject("UIBlock");
+        manager.BtnClickOutsideToClose = new GameObject("BtnCloseOutside").AddComponent<Button>();
+        manager.PopupContainer = new GameObject("PopupContainer").transform;
+        var popup = Stage.Obj("PopupTutorial", true).AddComponent<PopupItem>();
+        popup.Popup = PopupEnum.Tutorial;
+        popup.transform.SetParent(manager.PopupContainer, false);
+        var panel = Stage.Obj("Panel", true);
+        panel.transform.SetParent(popup.transform, false);
+        panel.AddComponent<CanvasGroup>();
+        var anim = panel.AddComponent<RxAnimator>();
+        anim.FadeIn = anim.FadeOut = true;
+        anim.FadeInTime = anim.FadeOutTime = 0.2f;
+        popup.Anims.Add(anim);
+        foreach (var go in new[] {managerGo, popup.gameObject, panel})
+        {
+            go.SetActive(true);
+        }
+        Stage.Wait(0.1f);
+
+        manager.ShowPopup(PopupEnum.Tutorial, 0.5f);
+        Stage.Wait(0.3f);
+        Assert.Equal(PopupEnum.None, manager.CurrentPopup);
+        Stage.Wait(0.6f);
+        Assert.True(manager.CurrentPopup == PopupEnum.Tutorial && popup.State == PopupState.Showing && panel.activeSelf);
+        manager.ClosePopup();
+        Stage.Wait(0.5f);
+        Assert.True(manager.CurrentPopup == PopupEnum.None && !popup.gameObject.activeSelf);
+
+        var showed = false;
+        manager.ShowPopup(PopupEnum.Tutorial, new ShowPopupParams {Delay = 0.5f, OnShowed = () => showed = true});
+        Stage.Wait(0.3f);
+        Assert.False(showed || popup.gameObject.activeSelf);
+        Stage.Wait(0.6f);
+        Assert.True(showed && popup.State == PopupState.Showing);
     }
 
     [Fact]
