@@ -47,11 +47,16 @@ public class AssetLoadingScreen: BaseSubScreen
             {
                 TxtLoading.text = "Loading...";
             }
-            // Stops following once progress reaches full.
-            if (data >= 1)
+            // Stops following once progress reaches full; a value already full when subscribing is
+            // handled below, as _disposable is not yet this subscription then.
+            if (data >= 1 && _disposable != null)
             {
                 _disposable.Dispose();
             }
         });
+        if (progress.Value >= 1)
+        {
+            _disposable.Dispose();
+        }
     }
 }

@@ -33,6 +33,10 @@ namespace ObvoTra.Kernel
             {
                 Observable.FromCoroutine(LoadKernelScene).Subscribe();
             }
+            else
+            {
+                IsKernelLoaded = true;
+            }
         }
 
         private IEnumerator LoadKernelScene()
@@ -44,8 +48,6 @@ namespace ObvoTra.Kernel
                 yield return null;
             }
 
-            // Only this coroutine sets the flag; if the kernel came from elsewhere, waiters on
-            // IsKernelLoaded keep waiting.
             IsKernelLoaded = true;
         }
 
