@@ -86,6 +86,7 @@ public class FenraroViewPool<T> : IFenraroPool where T : FenraroPoolItemView
         List.ForEach(x => {
             x.Deactive();
         });
+        ActiveItems.Clear();
     }
 
     public void Return(FenraroPoolItemView item)

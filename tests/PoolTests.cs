@@ -97,5 +97,10 @@ public class PoolTests
         Assert.Same(first, pool.Rent());
         Assert.Same(second, pool.Rent());
         Assert.Equal(2, pool.List.Count);
+
+        // Deactivating them all frees every item, so the next rent is the only active one again.
+        pool.DeactiveAll();
+        Assert.Same(first, pool.Rent());
+        Assert.Same(first, Assert.Single(pool.ActiveItems));
     }
 }
