@@ -8,6 +8,8 @@ public class EditorFunctionExecute : MonoBehaviour
     public int InvokeAfter;
     public UnityEvent MyEvent;
 
+    private IDisposable _disposable;
+
     public void Execute()
     {
         this.MyEvent.Invoke();
@@ -20,8 +22,16 @@ public class EditorFunctionExecute : MonoBehaviour
         // Zero or less skips the timer.
         if (InvokeAfter > 0)
         {
-            Observable.Timer(TimeSpan.FromSeconds(InvokeAfter))
+            _disposable = Observable.Timer(TimeSpan.FromSeconds(InvokeAfter))
                 .Subscribe(_ => Execute());
         }
      }
+
+    private void OnDestroy()
+    {
+        if (_disposable != null)
+        {
+            _disposable.Dispose();
+        }
+    }
 }

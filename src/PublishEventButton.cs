@@ -51,9 +51,7 @@ public class PublishEventButton : FenraroView
             return;
         }
 
-        // Here the type name gets this class's namespace as a prefix, while Check looks up
-        // EventClassName without one.
-        var type = System.Type.GetType(GetType().Namespace+"."+EventClassName);
+        var type = System.Type.GetType(EventClassName);
         var publishEvent = System.Activator.CreateInstance(type);
 
         foreach (var p in BooleanProperties)

@@ -138,5 +138,43 @@ public class BindingTests
 
         var change = Assert.Single(changes);
         Assert.Equal((0, 1, 0), (change.AddYear, change.AddMonth, change.AddDay));
+
+        // An event class in a namespace, named in full.
+        var ping = Stage.Obj("BtnPing", true);
+        Add<PublishEventButton>(ping, x =>
+        {
+            x.EventClassName = "BindingEvents.Ping, Tests";
+            x.BooleanProperties = new List<BooleanPropertyDescriptor> {new BooleanPropertyDescriptor {Key = "Loud", Value = true}};
+        });
+        ping.SetActive(true);
+        var pings = new List<BindingEvents.Ping>();
+        listener.OnEvent<BindingEvents.Ping>().Subscribe(pings.Add);
+        ping.GetComponent<PublishEventButton>().PublishEvent();
+        Assert.True(Assert.Single(pings).Loud);
+    }
+
+    [Fact]
+    public void EditorFunctionExecuteRunsItsEventAfterItsTimeUnlessItsObjectIsGone()
+    {
+        Stage.Fresh();
+        var fired = new List<string>();
+        var timers = new List<GameObject>();
+        foreach (var name in new[] {"Kept", "Gone"})
+        {
+            timers.Add(Stage.Obj(name));
+            Add<EditorFunctionExecute>(timers[^1], x => { x.InvokeAfter = 1; x.MyEvent = new UnityEvent(); x.MyEvent.AddListener(() => fired.Add(name)); });
+            timers[^1].SetActive(true);
+        }
+        GameObject.Destroy(timers[1]);
+        Stage.Wait(1.2f);
+        Assert.Equal(new[] {"Kept"}, fired);
+    }
+}
+
+namespace BindingEvents
+{
+    public class Ping
+    {
+        public bool Loud;
     }
 }
