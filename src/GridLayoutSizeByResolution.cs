@@ -53,7 +53,7 @@ public class GridLayoutSizeByResolution : BaseAdjustByResolution
     {
         GridLayoutSizeCondition c = condition as GridLayoutSizeCondition;
         _grid.cellSize = c.CellSize;
-        _grid.padding = c.Padding;
+        _grid.padding = new RectOffset(c.Padding.left, c.Padding.right, c.Padding.top, c.Padding.bottom);
         _grid.spacing = c.Spacing;
     }
 
@@ -68,7 +68,7 @@ public class GridLayoutSizeByResolution : BaseAdjustByResolution
         {
             Aspect = Camera.main.aspect,
             CellSize = _grid.cellSize,
-            Padding = _grid.padding,
+            Padding = new RectOffset(_grid.padding.left, _grid.padding.right, _grid.padding.top, _grid.padding.bottom),
             Spacing = _grid.spacing
         });
     }
@@ -80,7 +80,7 @@ public class GridLayoutSizeByResolution : BaseAdjustByResolution
     {
         GridLayoutSizeCondition c = condition as GridLayoutSizeCondition;
         c.CellSize = _grid.cellSize;
-        c.Padding = _grid.padding;
+        c.Padding = new RectOffset(_grid.padding.left, _grid.padding.right, _grid.padding.top, _grid.padding.bottom);
          c.Spacing = _grid.spacing;
 
     }

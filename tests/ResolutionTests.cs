@@ -52,5 +52,12 @@ public class ResolutionTests
         Assert.True(panel.transform.localScale == new Vector3(scale, scale, 1f));
         Assert.True(((RectTransform) panel.transform).anchoredPosition == Vector2.zero);
         Assert.True(((RectTransform) footer.transform).anchoredPosition == new Vector2(0, y));
+
+        // Entries keep their own padding when the grid's padding is edited after applying or recording.
+        var adapter = gridGo.GetComponent<GridLayoutSizeByResolution>();
+        adapter.AddCurrentAdjust();
+        adapter.ModifyCondition(adapter.Conditions[1]);
+        grid.padding.left = 20;
+        Assert.True(adapter.Conditions.TrueForAll(c => c.Padding.left == 0));
     }
 }
