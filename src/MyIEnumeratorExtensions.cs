@@ -37,7 +37,6 @@ public static class MyIEnumeratorExtensions
     private static IEnumerator IESetActive(this GameObject gameObject, bool active)
     {
         gameObject.SetActive(active);
-        Debug.Break();
         yield return null;
     }
     public static IObservable<Unit> DoValue(this FloatReactiveProperty property, float to, float time, float delay = 0f)
